@@ -21,7 +21,8 @@ public class DolphinPhoto : MonoBehaviour
     private int currId,PopupCount;
     void Start()
     {
-        
+        for (int i = 0; i < FishArr.Length; i++)
+            OnComplete(i);
     }
 
     // Update is called once per frame

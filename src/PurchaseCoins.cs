@@ -91,7 +91,7 @@ public class PurchaseCoins : MonoBehaviour
                 PlayerPrefs.DeleteKey("GAME_NOADS");
             }
         }
-        else
+        else if (!CommonManager.isClaimed)
         {
             removeAdsBtn.SetActive(true);
             PlayerPrefs.DeleteKey("GAME_NOADS");

@@ -31,6 +31,22 @@ namespace elvara
             else if(instance != null)
                 Destroy(gameObject);
         } 
+
+        /// <summary>
+        /// Runs the pending action once, delayBeforeAction seconds after it was queued.
+        /// </summary>
+        void Update()
+        {
+            if (delayedAction == null)
+                return;
+            loadingTime += Time.deltaTime;
+            if (loadingTime >= delayBeforeAction)
+            {
+                Action action = delayedAction;
+                Reset();
+                action();
+            }
+        }
        
         /// <summary>
         /// Always returns a zero TimeSpan. The fetched time only feeds the isLeaveApp branches, and

@@ -1,0 +1,60 @@
+// Ad stand-in for Google Mobile Ads: shows no ad. LoadAd makes one rewarded video ready at once;
+// Show uses it up and raises OnAdRewarded then OnAdClosed. Show with no ad loaded does nothing.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public class AdRequest
+    {
+        AdRequest() { }
+
+        public class Builder
+        {
+            public AdRequest Build() { return new AdRequest(); }
+        }
+    }
+
+    /// <summary>What a watched video grants. The stand-in grants Type "" and Amount 0.</summary>
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    public class RewardBasedVideoAd
+    {
+        static RewardBasedVideoAd instance;
+        bool loaded;
+
+        RewardBasedVideoAd() { }
+
+        public static RewardBasedVideoAd Instance
+        {
+            get { return instance ?? (instance = new RewardBasedVideoAd()); }
+        }
+
+        /// <summary>Test side: drops the singleton (its loaded ad and its handlers); the next
+        /// Instance is a new one.</summary>
+        public static void Reset() { instance = null; }
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            loaded = true;
+            if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
+        }
+
+        public bool IsLoaded() { return loaded; }
+
+        public void Show()
+        {
+            if (!loaded) return;
+            loaded = false;
+            if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "", Amount = 0 });
+            if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+        }
+    }
+}
