@@ -70,7 +70,7 @@ public class MonkeyManager : MonoBehaviour {
             else if (curStep == 6)
             {
                 wood1.EnableDrag(true);
-                hand.arrowhandAnim(swing1, woodAsEnd[6], 1);
+                hand.arrowhandAnim(wood1, woodAsEnd[6], 1);
             }
             else if (curStep == 7)
             {
