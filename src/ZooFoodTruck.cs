@@ -669,6 +669,7 @@ public class ZooFoodTruck : MonoBehaviour
         int tempId = CurDragId - 5;
 
         hand.HideHand();
+        foreach (Transform part in cook[c].transform) part.gameObject.SetActive(true);
 
         if (c == 0)
         {
@@ -1493,6 +1494,7 @@ public class ZooFoodTruck : MonoBehaviour
                     IsBunonplate[0] = true;
                 }
                
+                plate1Objects[plate1count].SetActive(true);
                 plate1count++;
                 // Runs after the count is updated so a completed tick list closes its checklist
                 // popup in the same drop.
@@ -1624,6 +1626,7 @@ public class ZooFoodTruck : MonoBehaviour
                 }
 
               
+                plate2Objects[plate2count].SetActive(true);
                 plate2count++;
 
                
