@@ -6,37 +6,6 @@ using Xunit;
 
 public class BuildingLevelsTests
 {
-	const string Next = "1000100000000000000";
-
-	/// <summary>A fresh scene played as level 3, with the sounds.</summary>
-	static SettingsManager Level(string scene)
-	{
-		Scene.Begin(scene);
-		PlayerPrefs.SetString("Level", "1000000000000000000");
-		PlayerPrefs.SetInt("CurLevel", 3);
-		return Scene.Sounds();
-	}
-
-	/// <summary>The wiring a test leaves unset: the settings panel and a blank placeholder for each GameObject and
-	/// ParticleSystem field; the finish UI and the objects named in hidden start hidden.</summary>
-	static void Wire(MonoBehaviour m, SettingsManager settings, string hidden = "")
-	{
-		string[] off = ("nextBtn moreBtn flowerP hAd " + hidden).Split(' ');
-		foreach (var f in m.GetType().GetFields().Where(f => f.GetValue(m) == null))
-			f.SetValue(m, f.FieldType == typeof(SettingsManager) ? settings
-				: f.FieldType == typeof(ParticleSystem) ? Scene.Obj(f.Name).AddComponent<ParticleSystem>()
-				: f.FieldType == typeof(GameObject) ? Scene.Obj(f.Name, active: !off.Contains(f.Name)) : null);
-	}
-
-	/// <summary>What the player sees at the finish: the four buttons, the finish sound and the levels string.</summary>
-	static void Finished(MonoBehaviour m, string level = Next)
-	{
-		foreach (string b in new[] { "hAd", "moreBtn", "flowerP", "nextBtn" })
-			Assert.True(((GameObject)m.GetType().GetField(b).GetValue(m)).activeSelf, b);
-		Assert.Equal("levelFinishSrc", Scene.Played(a => a.levelFinishSrc));
-		Assert.Equal(level, PlayerPrefs.GetString("Level"));
-	}
-
 	static GameObject[] Kids(GameObject g) => Enumerable.Range(0, g.transform.childCount).Select(i => g.transform.GetChild(i).gameObject).ToArray();
 
 	/// <summary>An ObjManager on each piece, its myID read from its name (modulo n).</summary>
@@ -54,7 +23,7 @@ public class BuildingLevelsTests
 	/// <summary>The Owl level as its scene wires it: 10 woods, 2 owls and 10 pulue pieces dragged onto hitObj.</summary>
 	static (OwlManager owl, GameObject[] woods, GameObject[] owls, GameObject[] pulues) Owl()
 	{
-		SettingsManager settings = Level("Owl");
+		SettingsManager settings = Scene.Level("Owl");
 		GameObject woodGroup = Scene.Obj("woods", -5, -3), puluesGroup = Scene.Obj("pulues", 5, -3);
 		GameObject[] woods = Scene.Objs(10, -5, -3, woodGroup), owls = Scene.Objs(2, 0, -4), pulues = Scene.Objs(10, 5, -3, puluesGroup);
 		owls.EnableDrag(false);
@@ -64,7 +33,7 @@ public class BuildingLevelsTests
 			o.owls = owls; o.woods = woodGroup; o.pulues = puluesGroup;
 			o.hitObj = Scene.Obj("hitObj", 0, 3);
 			o.woodAsEnd = Scene.Objs(22, 0, 3, active: false);
-			Wire(o, settings);
+			Scene.Placeholders(o, settings);
 			Drags(woods.Concat(owls).Concat(pulues).ToArray(), o.WoodBeginDrag, o.WoodDrag, o.WoodEndDrag);
 		});
 		return (owl, woods, owls, pulues);
@@ -80,7 +49,7 @@ public class BuildingLevelsTests
 
 		Assert.Equal(22, owl.curStep);
 		Assert.All(owl.woodAsEnd, w => Assert.True(w.activeSelf));
-		Finished(owl);
+		Scene.Finished(owl);
 	}
 
 	[Fact]
@@ -100,7 +69,7 @@ public class BuildingLevelsTests
 	/// <summary>Three sand spots under their wood slots, three fence slots, the pig; woods, fence and pig locked.</summary>
 	static BisonManager Bison()
 	{
-		SettingsManager s = Level("Bison");
+		SettingsManager s = Scene.Level("Bison");
 		return Scene.Build<BisonManager>(b =>
 		{
 			b.toolMngr = Scene.Obj("tool", -6, -3).AddComponent<ObjManager>();
@@ -109,7 +78,7 @@ public class BuildingLevelsTests
 			b.woodsEnd = Scene.Objs(3, -2, 0, active: false);
 			b.sandsEnd = Scene.Objs(3, 5, 3, active: false);
 			b.barderEnds = Scene.Objs(3, -2, 2, active: false);
-			Wire(b, s, "runObj pigEnd");
+			Scene.Placeholders(b, s, "runObj pigEnd");
 			new[] { b.woods, b.border, b.pig }.EnableDrag(false);
 			b.toolMngr.btn.Drags(b.ToolBeginDrag, b.ToolDrag, b.ToolEndDrag);
 			Drags(Ids(Scene.Objs(3, -5, -5, b.woods)), w => b.WoodBeginDrag(w.GetComponent<ObjManager>()), b.WoodDrag, b.WoodEndDrag);
@@ -137,7 +106,7 @@ public class BuildingLevelsTests
 		Assert.True(b.barderEnds.All(e => e.activeSelf) && !b.border.activeSelf);
 		Assert.True(b.pig.DragTo(b.pigEnd));
 		Assert.True(b.pigEnd.activeSelf && !b.pig.activeSelf);
-		Finished(b);
+		Scene.Finished(b);
 	}
 
 	[Fact]
@@ -155,7 +124,7 @@ public class BuildingLevelsTests
 	/// <summary>4 circle woods, 3 walls of 8 woods, 16 nails, hammer, roof, bucket, 3 grasses, the donkey.</summary>
 	static DonkeyManager Donkey()
 	{
-		SettingsManager s = Level("Donkey");
+		SettingsManager s = Scene.Level("Donkey");
 		return Scene.Build<DonkeyManager>(d =>
 		{
 			d.circles = Scene.Objs(4, -4, 0);
@@ -163,7 +132,7 @@ public class BuildingLevelsTests
 			d.woodAsEnd = Scene.Objs(47, -20, 4, active: false);
 			d.houseHit = Scene.Obj("houseHit", 0, 4);
 			d.mouth = Scene.Obj("mouth", 8, 0, active: false);
-			Wire(d, s, "woodCs woodDs top bucket bucketEnd grassCup runObj hammerAnim progressbar");
+			Scene.Placeholders(d, s, "woodCs woodDs top bucket bucketEnd grassCup runObj hammerAnim progressbar");
 			new[] { d.woodBs, d.woodCs, d.woodDs, d.nails, d.hammer, d.bucket, d.grassCup, d.donkey }.EnableDrag(false);
 			Drags(Scene.Objs(4, 0, -5, d.woodAs), d.WoodBeginDrag, d.WoodDrag, d.CirclEndDrag);
 			foreach (GameObject g in new[] { d.woodBs, d.woodCs, d.woodDs, d.nails })
@@ -199,7 +168,7 @@ public class BuildingLevelsTests
 		Assert.True(d.grasses.All(g => !g.activeSelf) && !d.progressbar.activeSelf);
 		Assert.True(d.donkey.DragTo(d.houseHit));
 		Assert.True(d.circelWoods.Concat(d.woodAsEnd.Skip(4)).All(w => w.activeSelf));
-		Finished(d);
+		Scene.Finished(d);
 	}
 
 	[Fact]
@@ -216,14 +185,14 @@ public class BuildingLevelsTests
 	/// <summary>3 woods free; then the monkey, 2 swings, wood1 and monkey1, each unlocked in turn.</summary>
 	static (MonkeyManager, GameObject[]) Monkey()
 	{
-		SettingsManager s = Level("Monkey");
+		SettingsManager s = Scene.Level("Monkey");
 		GameObject[] pieces = null;
 		MonkeyManager monkey = Scene.Build<MonkeyManager>(m =>
 		{
 			m.woodAsEnd = Scene.Objs(8, -3, 3, active: false);
 			m.hitObj = Scene.Obj("hitObj", -2, 3);
 			m.wood1 = Scene.Obj("wood1", 4, -5);
-			Wire(m, s);
+			Scene.Placeholders(m, s);
 			new[] { m.monkey, m.swing1, m.wood1, m.monkey1 }.EnableDrag(false);
 			pieces = Scene.Objs(3, 0, -5, m.wood).Append(m.monkey).Concat(Scene.Objs(2, 0, -5, m.swing1)).Append(m.wood1).Append(m.monkey1).ToArray();
 			Drags(pieces, m.WoodBeginDrag, m.WoodDrag, m.WoodEndDrag);
@@ -245,7 +214,7 @@ public class BuildingLevelsTests
 		}
 		Assert.Equal(1, fed);
 		m.LevelEnd();
-		Finished(m);
+		Scene.Finished(m);
 	}
 
 	[Fact]
@@ -261,14 +230,14 @@ public class BuildingLevelsTests
 	/// <summary>4 objects for the two doors (myID 0, 1, 0, 1), the locked tab button, the locked shower.</summary>
 	static LizardManager Lizard()
 	{
-		SettingsManager s = Level("Lizard");
+		SettingsManager s = Scene.Level("Lizard");
 		return Scene.Build<LizardManager>(l =>
 		{
 			l.closeDoor = Scene.Obj("closeDoor", -3, 3);
 			l.closeDoor1 = Scene.Obj("closeDoor1", 3, 3);
 			l.hole = Scene.Obj("hole", 0, 3);
 			l.objEnds = Scene.Objs(4, 0, 5, active: false);
-			Wire(l, s, "arrow progressBar waterAnim");
+			Scene.Placeholders(l, s, "arrow progressBar waterAnim");
 			new[] { l.tabBtn, l.shawer }.EnableDrag(false);
 			l.tabBtn.On(EventTriggerType.PointerClick, l.EnableCleanObjs);
 			Drags(Ids(Scene.Objs(4, -2, -5, l.objs), 2), l.ObjBeginDrag, l.ObjDrag, l.ObjEndDrag);
@@ -292,7 +261,7 @@ public class BuildingLevelsTests
 		Assert.False(l.nextBtn.activeSelf);
 		Host.Advance(0.2f);
 		Assert.False(l.shawer.activeSelf || l.progressBar.activeSelf);
-		Finished(l);
+		Scene.Finished(l);
 	}
 
 	[Fact]
@@ -313,13 +282,13 @@ public class BuildingLevelsTests
 	/// <summary>Two tortoises (myID 0, 1) dragged to `empty`, gliding from catPos to their slots.</summary>
 	static TortoyManager Tortoy()
 	{
-		SettingsManager s = Level("Tortoy");
+		SettingsManager s = Scene.Level("Tortoy");
 		return Scene.Build<TortoyManager>(t =>
 		{
 			t.empty = Scene.Obj("empty", 0, 2);
 			t.catPos = Scene.Obj("catPos", 0, 4);
 			t.emptyies = Scene.Objs(2, -4, 5);
-			Wire(t, s);
+			Scene.Placeholders(t, s);
 			Drags(Ids(Scene.Objs(2, 0, -6, t.cates)), t.HippoBeginDrag, t.HippoDrag, t.HippoEndDrag);
 		});
 	}
@@ -344,13 +313,13 @@ public class BuildingLevelsTests
 		}
 		Assert.Equal(1, fed);
 		t.LevelEnd();
-		Finished(t);
+		Scene.Finished(t);
 	}
 
 	/// <summary>The "dressup" mode: 3 items for BedHit, the first one draggable.</summary>
 	static PackManager Pack()
 	{
-		SettingsManager s = Level("Pack");
+		SettingsManager s = Scene.Level("Pack");
 		return Scene.Build<PackManager>(p =>
 		{
 			p.levelMode = "dressup";
@@ -358,7 +327,7 @@ public class BuildingLevelsTests
 			p.BedHit = Scene.Obj("BedHit", 0, 4);
 			p.objs = Ids(Scene.Objs(3, -1, -5));
 			p.endObjs = Scene.Objs(3, -1, 4, active: false);
-			Wire(p, s, "dummyObj arrow hand");
+			Scene.Placeholders(p, s, "dummyObj arrow hand");
 			p.objs.Skip(1).ToArray().EnableDrag(false);
 			Drags(p.objs, o => p.BeginDrag(o.GetComponent<ObjManager>()), p.Drag, p.EndDrag);
 		});
@@ -378,7 +347,7 @@ public class BuildingLevelsTests
 		}
 		Assert.True(p.endObjs[0].activeSelf && !p.Skippopup.activeSelf);
 		Assert.Equal(90, p.rewP.emitted);
-		Finished(p, "1000000000000000000");
+		Scene.Finished(p, "1000000000000000000");
 	}
 
 	[Fact]

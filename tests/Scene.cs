@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 /// The host's part for the tests and the example: builds a scene's objects with blank placeholders and wires them as
 /// the Inspector did. Every object carries an Image, as the scenes' UI objects do.
 /// </summary>
-public static class Scene
+public static partial class Scene
 {
 	/// <summary>A fresh host with a main camera 100 units in front of the canvas.</summary>
 	public static void Begin(string sceneName = "Menu")
@@ -80,6 +80,26 @@ public static class Scene
 	public static bool DragTo(this GameObject go, float x, float y)
 	{
 		return Host.Drag(go, go.transform.position, new Vector3(x, y, 0f));
+	}
+
+	/// <summary>A fresh scene played as level 3, level 0 unlocked, with the sounds.</summary>
+	public static SettingsManager Level(string scene)
+	{
+		Begin(scene);
+		PlayerPrefs.SetString("Level", "1000000000000000000");
+		PlayerPrefs.SetInt("CurLevel", 3);
+		return Sounds();
+	}
+
+	/// <summary>The wiring a test leaves unset: the settings panel and a blank placeholder for each GameObject and
+	/// ParticleSystem field; the finish UI and the objects named in hidden start hidden.</summary>
+	public static void Placeholders(MonoBehaviour m, SettingsManager settings, string hidden = "")
+	{
+		string[] off = ("nextBtn moreBtn flowerP hAd " + hidden).Split(' ');
+		foreach (var f in m.GetType().GetFields().Where(f => f.GetValue(m) == null))
+			f.SetValue(m, f.FieldType == typeof(SettingsManager) ? settings
+				: f.FieldType == typeof(ParticleSystem) ? Obj(f.Name).AddComponent<ParticleSystem>()
+				: f.FieldType == typeof(GameObject) ? Obj(f.Name, active: !off.Contains(f.Name)) : null);
 	}
 
 	/// <summary>An AudioManager (tag Player) with a source for each sound and a settings panel that plays through it.</summary>

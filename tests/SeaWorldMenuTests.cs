@@ -301,9 +301,7 @@ public class SeaWorldMenuTests
 		Assert.False(d.nextBtn.activeSelf);
 		Assert.True(d.drop.DragTo(d.eyeReds[1]));
 		Host.Advance(2f);
-		Assert.True(d.nextBtn.activeSelf && d.moreBtn.activeSelf && d.flowerP.activeSelf && d.hAd.activeSelf);
-		Assert.Equal("1000001000000000000", PlayerPrefs.GetString("Level"));
-		Assert.Equal("levelFinishSrc", Scene.Played(a => a.levelFinishSrc));
+		Scene.Finished(d, "1000001000000000000");
 	}
 
 	[Fact]

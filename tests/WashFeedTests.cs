@@ -9,35 +9,13 @@ using Xunit;
 public class WashFeedTests
 {
 	static SettingsManager settings;
-	static readonly string[] Ends = { "hAd", "moreBtn", "flowerP", "nextBtn", "DoneBtn" };
 
-	/// <summary>A fresh scene at level 3 with the sounds, as the Owl test starts.</summary>
-	static void Begin()
-	{
-		Scene.Begin("Zoo");
-		PlayerPrefs.SetString("Level", "1000000000000000000");
-		PlayerPrefs.SetInt("CurLevel", 3);
-		settings = Scene.Sounds();
-	}
+	static void Begin() { settings = Scene.Level("Zoo"); }
 
-	/// <summary>T with the settings panel and a blank placeholder for each GameObject field (the finish ones hidden), then wired.</summary>
+	/// <summary>T with the settings panel and blank placeholders (the finish ones and DoneBtn hidden), then wired.</summary>
 	static T Build<T>(Action<T> wire) where T : MonoBehaviour
 	{
-		return Scene.Build<T>(m =>
-		{
-			foreach (var f in typeof(T).GetFields())
-				if (f.FieldType == typeof(SettingsManager)) f.SetValue(m, settings);
-				else if (f.FieldType == typeof(GameObject)) f.SetValue(m, Scene.Obj(f.Name, active: !Ends.Contains(f.Name)));
-			wire(m);
-		});
-	}
-
-	static void Finished(MonoBehaviour m)
-	{
-		foreach (string f in Ends.Take(4))
-			Assert.True(((GameObject)m.GetType().GetField(f).GetValue(m)).activeSelf, f);
-		Assert.Equal("levelFinishSrc", Scene.Played(a => a.levelFinishSrc));
-		Assert.Equal("1000100000000000000", PlayerPrefs.GetString("Level"));
+		return Scene.Build<T>(m => { Scene.Placeholders(m, settings, "DoneBtn"); wire(m); });
 	}
 
 	/// <summary>A tool (ObjManager with its id) carrying a particle and a hidden part that touches the targets.</summary>
@@ -298,7 +276,7 @@ public class WashFeedTests
 		Assert.True(Rub(c.cleanObjs[1], c.dusts[0]));
 		Assert.True(Rub(c.cleanObjs[0], c.dusts[0]));
 		FeedAll(f);
-		Finished(c);
+		Scene.Finished(c);
 	}
 
 	[Fact]
@@ -348,7 +326,7 @@ public class WashFeedTests
 		Wash(g.cleanObjs, g.dusts[0]);
 		foreach (GameObject grass in g.grasses) { Assert.True(grass.DragTo(g.mouths[0])); Host.Advance(2); }
 		Assert.Equal(level == "Panda", next);
-		if (!next) Finished(g);
+		if (!next) Scene.Finished(g);
 		else Assert.False(g.nextBtn.activeSelf);
 	}
 
@@ -408,7 +386,7 @@ public class WashFeedTests
 		Assert.True(Host.Click(h.tabBtn));
 		Wash(c.cleanObjs, c.dusts[0]);
 		FeedAll(f);
-		Finished(h);
+		Scene.Finished(h);
 	}
 
 	[Fact]
@@ -445,7 +423,7 @@ public class WashFeedTests
 			Host.Advance(1);
 		}
 		Assert.Equal(3, seen.Count);
-		Finished(s);
+		Scene.Finished(s);
 	}
 
 	[Fact]
@@ -516,7 +494,7 @@ public class WashFeedTests
 			GameObject shown = (id == 0 ? f.tankSFish : f.tankBFish)[0];
 			Assert.Equal("fish" + id, shown.activeSelf ? shown.GetSprite().name : null);
 		}
-		Finished(f);
+		Scene.Finished(f);
 	}
 
 	[Fact]
