@@ -37,14 +37,12 @@ namespace GoogleMobileAds.Api
         /// Instance is a new one.</summary>
         public static void Reset() { instance = null; }
 
-        public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
             loaded = true;
-            if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
         }
 
         public bool IsLoaded() { return loaded; }

@@ -49,16 +49,7 @@ namespace UnityEngine
 		{
 			return Host.Clone(original, parent, true, position, rotation);
 		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			foreach (GameObject go in Host.objects.ToArray())
-				if (go.activeInHierarchy && go.GetComponent<T>() is T found) return found;
-			return null;
-		}
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public sealed class GameObject : Object
 	{
@@ -90,19 +81,9 @@ namespace UnityEngine
 			Host.ActiveChanged(this, was);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			var found = new List<T>();
-			if (includeInactive || activeInHierarchy) found.AddRange(GetComponents<T>());
-			foreach (Transform child in transform.children.ToArray()) found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
-			return found.ToArray();
-		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
@@ -120,7 +101,6 @@ namespace UnityEngine
 			return Host.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Host.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
@@ -128,8 +108,7 @@ namespace UnityEngine
 
 		/// <summary>Calls the named method, public or not, on every behaviour of this active object.</summary>
 		public void SendMessage(string methodName) { SendMessage(methodName, null); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName, object value)
 		{
 			if (!activeInHierarchy) return;
 			foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
@@ -146,9 +125,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 	}
@@ -193,14 +169,9 @@ namespace UnityEngine
 
 		public static void print(object message) { Debug.Log(message); }
 
-		public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Pending(this, methodName, Time.time + time, -1)); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Host.invokes.Add(new Host.Pending(this, methodName, Time.time + time, repeatRate));
-		}
+		public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Pending(this, methodName, Time.time + time)); }
 		public void CancelInvoke() { Host.invokes.RemoveAll(p => p.owner == (object)this); }
 		public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(p => p.owner == (object)this && p.method == methodName); }
-		public bool IsInvoking(string methodName) { return Host.invokes.Any(p => p.owner == (object)this && p.method == methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -213,13 +184,9 @@ namespace UnityEngine
 		{
 			return StartCoroutine((IEnumerator)Host.Method(GetType(), methodName, 0).Invoke(this, null));
 		}
-		public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
-		public void StopAllCoroutines() { foreach (Coroutine co in Host.coroutines.Where(c => c.owner == (object)this)) co.done = true; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
 	/// <summary>
 	/// The host's part: what Unity does around the scripts. A test or the example builds a scene's
@@ -229,8 +196,8 @@ namespace UnityEngine
 	{
 		internal sealed class Pending
 		{
-			internal readonly object owner; internal readonly string method; internal float due; internal readonly float repeat;
-			internal Pending(object owner, string method, float due, float repeat) { this.owner = owner; this.method = method; this.due = due; this.repeat = repeat; }
+			internal readonly object owner; internal readonly string method; internal readonly float due;
+			internal Pending(object owner, string method, float due) { this.owner = owner; this.method = method; this.due = due; }
 		}
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -262,8 +229,8 @@ namespace UnityEngine
 			foreach (Pending p in invokes.ToArray())
 			{
 				if (p.due > Time.time + Epsilon || !invokes.Contains(p)) continue;
-				if (p.repeat < 0) invokes.Remove(p); else p.due += p.repeat;
-				if (p.owner is Object o && o == null) { invokes.Remove(p); continue; }
+				invokes.Remove(p);
+				if (p.owner is Object o && o == null) continue;
 				if (p.owner is MonoBehaviour mb) Call(mb, p.method, null);
 				else if (p.owner is Action act) act();
 			}
@@ -418,7 +385,7 @@ namespace UnityEngine
 		internal static void DestroyLater(Object obj, float t)
 		{
 			if (t <= 0f) { DestroyNow(obj); return; }
-			invokes.Add(new Pending((Action)(() => DestroyNow(obj)), null, Time.time + t, -1));
+			invokes.Add(new Pending((Action)(() => DestroyNow(obj)), null, Time.time + t));
 		}
 
 		internal static void DestroyNow(Object obj)

@@ -83,7 +83,6 @@ namespace UnityEngine.Purchasing
     {
         readonly List<Product> products;
         internal ProductCollection(List<Product> products) { this.products = products; }
-        public Product[] all { get { return products.ToArray(); } }
 
         /// <summary>The product with that id, or null.</summary>
         public Product WithID(string id)

@@ -9,12 +9,7 @@ using UnityEngine.UI;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType
-    {
-        linear, spring, punch, easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic,
-        easeInOutCubic, easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
-        easeInBack, easeOutBack, easeInOutBack, easeOutBounce
-    }
+    public enum EaseType { linear }
 
     public enum LoopType { none, loop, pingPong }
 
