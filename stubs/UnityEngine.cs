@@ -205,9 +205,15 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		const float Epsilon = 1e-4f;
 
-		/// <summary>Clears everything: objects, timers, prefs, scene, time and the random seed.</summary>
+		/// <summary>A fresh start of the game: every object gone (a kept reference to one compares equal to null),
+		/// timers, prefs, scene, time and the random seed cleared.</summary>
 		public static void Reset(string sceneName = "Menu")
 		{
+			foreach (GameObject go in objects)
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
 			objects.Clear(); invokes.Clear(); coroutines.Clear();
 			PlayerPrefs.DeleteAll();
 			Time.time = 0f; Time.deltaTime = 0f;

@@ -11,7 +11,6 @@ public class DressupVideoTests
 	static void Ads()
 	{
 		RewardBasedVideoAd.Reset();
-		CG_MediationHandler.Instance = null; // Host.Reset drops objects without destroying them
 		Scene.Build<CG_MediationHandler>();
 		Scene.Build<VideoAdHandler>();
 	}

@@ -30,7 +30,6 @@ public class PurchaseTimerTests
 			PlayerPrefs.SetString("7DAYSCHECK", Convert.ToString(DateTime.Now.AddDays(-noAdsDaysAgo)));
 		}
 		RewardBasedVideoAd.Reset();
-		CG_MediationHandler.Instance = null;
 		Scene.Build<CG_MediationHandler>();
 		PurchaseCoins shop = null;
 		Scene.Build<Purchaser>(p =>
@@ -128,7 +127,6 @@ public class PurchaseTimerTests
 	static TimerManager Timer()
 	{
 		Scene.Begin();
-		TimerManager.instance = null;
 		TimerManager.delayedAction = null;
 		return Scene.Build<TimerManager>();
 	}

@@ -389,7 +389,6 @@ public class SeaWorldMenuTests
 	public void SceneHandlerKeepsTheSceneAndTheTicketSceneStartsItsMusic()
 	{
 		Scene.Begin("Splash");
-		CG_AudioManager.Instance = null; // a fresh start of the game
 		CG_AudioManager music = Scene.Build<CG_AudioManager>(m => m.bgSnd1 = new AudioClip("bgSnd1"));
 		CG_SceneHandler h = Scene.Build<CG_SceneHandler>();
 		Assert.Equal("Splash", h.SceneName);
