@@ -156,11 +156,10 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
-		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal readonly IEnumerator routine;
 		internal float resumeAt;
-		internal Coroutine waitFor;
 		internal bool done;
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -179,10 +178,6 @@ namespace UnityEngine
 			Host.coroutines.Add(co);
 			Host.Step(co);
 			return co;
-		}
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine((IEnumerator)Host.Method(GetType(), methodName, 0).Invoke(this, null));
 		}
 	}
 
@@ -241,7 +236,7 @@ namespace UnityEngine
 				else if (p.owner is Action act) act();
 			}
 			foreach (Coroutine co in coroutines.ToArray())
-				if (!co.done && co.waitFor == null && co.resumeAt <= Time.time + Epsilon) Step(co);
+				if (!co.done && co.resumeAt <= Time.time + Epsilon) Step(co);
 			coroutines.RemoveAll(c => c.done);
 		}
 
@@ -365,27 +360,11 @@ namespace UnityEngine
 			return list;
 		}
 
+		/// <summary>Runs the coroutine to its next yield: WaitForSeconds waits, anything else waits a frame.</summary>
 		internal static void Step(Coroutine co)
 		{
-			while (!co.done && co.stack.Count > 0)
-			{
-				if (co.owner == null) { co.done = true; return; }
-				IEnumerator top = co.stack.Peek();
-				if (!top.MoveNext()) { co.stack.Pop(); continue; }
-				object y = top.Current;
-				if (y is WaitForSeconds w) { co.resumeAt = Time.time + w.seconds; return; }
-				if (y is Coroutine other) { co.waitFor = other; WaitFor(co, other); return; }
-				if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
-				co.resumeAt = Time.time + Epsilon; // null or anything else: the next frame
-				return;
-			}
-			co.done = true;
-			foreach (Coroutine w in coroutines.Where(c => c.waitFor == co).ToArray()) { w.waitFor = null; w.resumeAt = Time.time; }
-		}
-
-		static void WaitFor(Coroutine co, Coroutine other)
-		{
-			if (other.done) { co.waitFor = null; co.resumeAt = Time.time + Epsilon; }
+			if (co.owner == null || !co.routine.MoveNext()) { co.done = true; return; }
+			co.resumeAt = Time.time + (co.routine.Current is WaitForSeconds w ? w.seconds : Epsilon);
 		}
 
 		internal static void DestroyLater(Object obj, float t)
