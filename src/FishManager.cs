@@ -84,6 +84,7 @@ public class FishManager : MonoBehaviour
 			settingsMngr.DropSnd ();
 			curObj.SetActive (false);
 			cupTool.SetActive (true);
+			cupTool.EnableDrag (false);
 			cupToolFish.SetActive (false);
 			Invoke ("fishMoveToHook", Random.Range (1f, 2f));
 		}

@@ -17,7 +17,7 @@ public class SettingsManager : MonoBehaviour
 	{
 		if (AudioMngr != null)
 		{
-			ShowState(AudioMngr.BGMControl(0), AudioMngr.SoundControl(0));
+			ShowState(!AudioMngr.bgmSrc.mute, !AudioMngr.btnClickSrc.mute);
 		}
 	}
 	/// <summary>

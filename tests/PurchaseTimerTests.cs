@@ -16,7 +16,7 @@ using Xunit;
 public class PurchaseTimerTests
 {
 	/// <summary>The shop as its scene wires it: Purchaser and PurchaseCoins on one object, each popup's yes button buys, the ad mediation running.</summary>
-	static PurchaseCoins Shop(int noAdsDaysAgo = -1)
+	static PurchaseCoins Shop(int noAdsDaysAgo = -1, bool iOS = false)
 	{
 		Scene.Begin();
 		StoreStandIn.Reset();
@@ -31,9 +31,16 @@ public class PurchaseTimerTests
 		}
 		RewardBasedVideoAd.Reset();
 		Scene.Build<CG_MediationHandler>();
+		return Visit(iOS);
+	}
+
+	/// <summary>The Purchaser and PurchaseCoins of one visit to the shop, the store left as it is.</summary>
+	static PurchaseCoins Visit(bool iOS)
+	{
 		PurchaseCoins shop = null;
 		Scene.Build<Purchaser>(p =>
 		{
+			p.isIOS = iOS; p.BundleIdIOS = "bundle";
 			p.PrizeTxts = new[] { new GameObject("price1").AddComponent<Text>(), new GameObject("price2").AddComponent<Text>() };
 			shop = p.gameObject.AddComponent<PurchaseCoins>();
 			shop.info_txt = new[] { new GameObject("info1").AddComponent<Text>(), new GameObject("info2").AddComponent<Text>() };
@@ -122,6 +129,20 @@ public class PurchaseTimerTests
 		Assert.Contains("BuyProductID: FAIL", log);
 		Assert.Contains("RestorePurchases FAIL. Not supported on this platform", log);
 		Assert.False(PlayerPrefs.HasKey("GAME_NOADS") || PlayerPrefs.HasKey("GAME_UNLOCK"));
+	}
+
+	[Fact]
+	public void PaidPurchasesOnASecondVisitUpdateTheShopOnScreenAlsoOnIOS()
+	{
+		Shop(iOS: true);
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
+		PurchaseCoins shop = Visit(true);
+		StoreStandIn.SetPaying(true);
+		Host.Click(shop.yesBtn[0]);
+		Host.Click(shop.yesBtn[1]);
+		Purchaser.PRODUCT_NOADS = "no_ads"; Purchaser.PRODUCT_UNLOCK = "unlock_all";
+		Assert.False(shop.removeAdsBtn.activeSelf || shop.unlockall_btn.activeSelf);
+		Assert.True(shop.okBtn[0].activeSelf && shop.okBtn[1].activeSelf);
 	}
 
 	static TimerManager Timer()

@@ -386,6 +386,18 @@ public class SeaWorldMenuTests
 	}
 
 	[Fact]
+	public void AFirstStartPlaysMusicAndSoundsWhenThePanelStartsBeforeTheAudioManager()
+	{
+		Scene.Begin("Home");
+		var s = new GameObject("SettingPanel").AddComponent<SettingsManager>();
+		s.musicOff = Off("musicOff"); s.soundOff = Off("soundOff");
+		Scene.Sounds(); // the AudioManager wakes, then both start in one frame, this panel first
+		Assert.False(Audio.bgmSrc.mute || Audio.dropSrc.mute || s.musicOff.activeSelf || s.soundOff.activeSelf);
+		s.MusicBtn();
+		Assert.True(Audio.bgmSrc.mute && s.musicOff.activeSelf);
+	}
+
+	[Fact]
 	public void SceneHandlerKeepsTheSceneAndTheTicketSceneStartsItsMusic()
 	{
 		Scene.Begin("Splash");

@@ -514,6 +514,19 @@ public class WashFeedTests
 		Assert.True(f.cupTool.activeSelf);
 	}
 
+	[Fact]
+	public void TheCupToolTakesNoDragUntilTheNextFishArrives()
+	{
+		Begin();
+		FishManager f = Fish();
+		f.tool.DragTo(f.cupPos);
+		Host.Advance(4.1f);
+		int id = f.cupTool.GetComponent<ObjManager>().myID;
+		Assert.True(f.cupTool.DragTo(f.tankPos[id]));
+		f.tool.DragTo(f.cupPos);
+		Assert.False(f.cupTool.DragTo(f.tankPos[id]));
+	}
+
 	static FishCleaningManager FishClean()
 	{
 		return Build<FishCleaningManager>(f =>

@@ -27,7 +27,7 @@ namespace CompleteProject
         private static string kProductNameAppleSubscription = "com.unity3d.subscription.new";
         // Google Play Store-specific product identifier subscription product.
         private static string kProductNameGooglePlaySubscription = "com.unity3d.subscription.original";
-        PurchaseCoins purchase;
+        static PurchaseCoins purchase;
         public bool isIOS;
         public string BundleIdIOS = string.Empty;
 
@@ -40,7 +40,7 @@ namespace CompleteProject
         void Start()
         {
             purchase = gameObject.GetComponent<PurchaseCoins>();
-            if (isIOS)
+            if (isIOS && !PRODUCT_NOADS.StartsWith(BundleIdIOS + "."))
             {
                 PRODUCT_NOADS = BundleIdIOS + "." + PRODUCT_NOADS;
                 PRODUCT_UNLOCK = BundleIdIOS + "." + PRODUCT_UNLOCK;                
