@@ -193,7 +193,7 @@ public class ZooFoodTruck : MonoBehaviour
 
                 hand.arrowhandAnim(dogmeatArr[HandRand], itemEndpos[HandRand], 1);
                 DishesOrder1[HandRand].EnableDrag(true);
-                platevar = dogmeatArr[HandRand];
+                platevar = itemEndpos[HandRand];
 
             }
         }
@@ -248,8 +248,8 @@ public class ZooFoodTruck : MonoBehaviour
             int rand = Random.Range(0, 2);
 
             // Loops until it finds a free slot. The caller must make sure at least one slot is
-            // free; with both slots taken this never ends, and only the reschedule check below
-            // prevents that.
+            // free; with both slots taken this never ends, so filling the last free slot below
+            // cancels any pending entry.
             while (CharOnScreen[rand])
             {
                 rand = Random.Range(0, 2);
@@ -272,6 +272,7 @@ public class ZooFoodTruck : MonoBehaviour
 
             if (CharOnScreen[0] && CharOnScreen[1])
             {
+                CancelInvoke("newCharEntry");
             }
             else
             {
@@ -754,9 +755,13 @@ public class ZooFoodTruck : MonoBehaviour
 
             if (distance < 0.8f)
             {
-                CurObj.SetActive(false);
-                settingsMngr.DropSnd();
                 SetToppings(i);
+                // An accepted meat has freed its grill; a refused one goes back to its slot.
+                if (!GrillStatus[int.Parse(CurObj.name.Split('-')[2])])
+                {
+                    CurObj.SetActive(false);
+                    settingsMngr.DropSnd();
+                }
             }
         }
         float distance2 = Vector3.Distance(CurObj.transform.position, dustbinhit.transform.position);
@@ -1138,8 +1143,8 @@ public class ZooFoodTruck : MonoBehaviour
         if (IsFoodServed[a] && IsJuiceGiven[a])
         {
             print("Both is Served/" + a);
-            charecterExit(a);
             charcurCount++;
+            charecterExit(a);
         }
     }
 
@@ -1462,7 +1467,7 @@ public class ZooFoodTruck : MonoBehaviour
             // plate1Objects.Length, so the duplicate and dish rules are what keep it in range.
             if (same == false)
             {
-                if (plate1Ids[0] == 1)
+                if (plate1Ids[0] == 1 || CurDragId == 1)
                 {
                     // Hot dog plates use ToppingSpr2 and the P1Htick list, burger plates use
                     // ToppingSpr and P1Btick. Both are indexed by drag id, so those arrays must
@@ -1597,7 +1602,7 @@ public class ZooFoodTruck : MonoBehaviour
 
             if (same == false)
             {
-                if (plate2Ids[0] == 1)
+                if (plate2Ids[0] == 1 || CurDragId == 1)
                 {
                     plate2Objects[plate2count].SetSprite(ToppingSpr2[CurDragId]);
                    

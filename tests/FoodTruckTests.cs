@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -27,7 +29,6 @@ public class FoodTruckTests
 			t.randomDishes1 = Scene.Objs(2); t.randomDishes2 = Scene.Objs(2);
 			t.FoodTick = Scene.Objs(2, active: false); t.juicetick = Scene.Objs(2, active: false);
 			t.P1Btick = Scene.Objs(10); t.P2Btick = Scene.Objs(10); t.P1Htick = Scene.Objs(10); t.P2Htick = Scene.Objs(10);
-			t.P1Htick[1] = t.P1Btick[1]; t.P2Htick[1] = t.P2Btick[1];  // a bun ticks in the burger list: the hot dog bun's tick is in both
 			t.RecipeHit = Scene.Objs(9, active: false).Append(null).ToArray();
 			t.plate = plates; t.cook = cook;
 			t.plate1Objects = Scene.Objs(6, parent: Scene.Obj("items", parent: plates[0]));
@@ -63,6 +64,25 @@ public class FoodTruckTests
 			else dish[id].DragTo(t.plate[p]);
 	}
 
+	static int[] Order(ZooFoodTruck t, int s) => (s == 0 ? t.randomDishes1 : t.randomDishes2)[0].activeSelf ? Burger : HotDog;
+
+	static void Juice(ZooFoodTruck t, int s)
+	{
+		Host.Click(t.juicebutton); Host.Advance(2); Host.Click(t.juicebutton);
+		t.juiceCup.DragTo(t.Charecters[s]);
+	}
+
+	/// <summary>After 3 s, serves the customer waiting longest (in the tutorial, with no patience bar, slot 0); false when none waits.</summary>
+	static bool Serve(ZooFoodTruck t, GameObject[] dish)
+	{
+		Host.Advance(3);
+		int s = t.CharBar[0].GetScale().x <= t.CharBar[1].GetScale().x ? 0 : 1;
+		if (!t.CharOnScreen[s]) return false;
+		Make(t, dish, s, Order(t, s));
+		t.plate[s].DragTo(t.Charecters[s]); Juice(t, s);
+		return true;
+	}
+
 	[Fact]
 	public void CustomersAreServedAndTheLevelFinishesAfterFiveOnceBothSlotsAreEmpty()
 	{
@@ -85,6 +105,18 @@ public class FoodTruckTests
 		Host.Advance(2);
 		Assert.True(t.nextBtn.activeSelf && t.moreBtn.activeSelf && t.hAd.activeSelf);
 		Assert.Equal("levelFinishSrc", Scene.Played(a => a.levelFinishSrc));
+	}
+
+	[Fact]
+	public async Task TwoCustomersLeavingWithinASecondDoNotStopThePlay()
+	{
+		var (t, dish) = Truck();
+		Host.Advance(6);
+		Make(t, dish, 0, Order(t, 0)); Make(t, dish, 1, Order(t, 1));
+		t.plate[0].DragTo(t.Charecters[0]); Juice(t, 1); Juice(t, 0); t.plate[1].DragTo(t.Charecters[1]);
+		Assert.False(t.CharOnScreen[0] || t.CharOnScreen[1]);
+		await Task.Run(() => { while (Serve(t, dish)) { } }).WaitAsync(TimeSpan.FromSeconds(10));  // without the mend play never returns
+		Assert.True(t.nextBtn.activeSelf);
 	}
 
 	[Fact]
@@ -117,6 +149,26 @@ public class FoodTruckTests
 	}
 
 	[Fact]
+	public void TutorialHintTakesTheCookedSausageToThePlate()
+	{
+		var (t, dish) = Truck(false);
+		Serve(t, dish); Host.Advance(3);
+		Make(t, dish, 0, 1, 3, 4); dish[6].DragTo(t.GrillHit);
+		Host.Advance(3.5f);
+		Assert.Equal((t.cook[0].transform.position + t.plate[0].transform.position) / 2, t.hand.transform.position);
+	}
+
+	[Fact]
+	public void AfterTheTutorialFiveCustomersAreServedBeforeTheLevelFinishes()
+	{
+		var (t, dish) = Truck(false);
+		int n = 0;
+		while (Serve(t, dish)) n++;
+		Assert.True(t.nextBtn.activeSelf);
+		Assert.Equal(2 + 6, n);  // the tutorial's two, then five counted and a sixth already waiting
+	}
+
+	[Fact]
 	public void GrillCooksInTwoSlotsAndTheCookNameFreesItsSlot()
 	{
 		var (t, dish) = Truck();
@@ -132,6 +184,16 @@ public class FoodTruckTests
 		dish[6].DragTo(t.GrillHit); dish[5].DragTo(t.GrillHit);
 		Assert.Equal(new[] { "Cook-6-0", "Cook-5-1" }, t.cook.Select(c => c.name));
 		Assert.All(t.cook, c => Assert.True(c.transform.GetChild(0).gameObject.activeInHierarchy));
+	}
+
+	[Fact]
+	public void RefusedMeatGoesBackToItsGrillSlot()
+	{
+		var (t, dish) = Truck();
+		Make(t, dish, 0, 0, 6);
+		Assert.True(t.cook[0].DragTo(t.dustbinhit));
+		dish[5].DragTo(t.GrillHit);
+		Assert.Equal("Cook-5-0", t.cook[0].name);
 	}
 
 	[Fact]
@@ -156,6 +218,16 @@ public class FoodTruckTests
 		Host.Advance(1);
 		Assert.Equal(0f, t.CheckTopsPop[0].GetScale().x);
 		Assert.DoesNotContain(t.P1Btick, k => k.activeSelf);
+	}
+
+	[Fact]
+	public void HotDogBunTakesTheHotDogSpriteAndTickSoItsChecklistCloses()
+	{
+		var (t, dish) = Truck();
+		Make(t, dish, 0, HotDog); Make(t, dish, 1, 1);
+		Host.Advance(1);
+		Assert.Equal(0f, t.CheckTopsPop[2].GetScale().x);
+		Assert.All(new[] { t.plate1Objects[0], t.plate2Objects[0] }, o => Assert.Same(t.ToppingSpr2[1], o.GetSprite()));
 	}
 
 	[Fact]
