@@ -16,7 +16,7 @@ namespace UnityEngine
 		string objName = "";
 		internal bool destroyed;
 
-		public virtual string name { get { return objName; } set { objName = value; } }
+		public string name { get { return objName; } set { objName = value; } }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static bool operator ==(Object a, Object b)
@@ -25,13 +25,11 @@ namespace UnityEngine
 			return an || bn ? an && bn : ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object o) { return o is Object other ? this == other : o == null && IsNull(this); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
 
 		public static void Destroy(Object obj) { Host.DestroyNow(obj); }
-		public static void Destroy(Object obj, float t) { Host.DestroyLater(obj, t); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -39,16 +37,7 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.keptOnLoad = true;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return Host.Clone(original, null, false, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return Host.Clone(original, parent, false, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			return Host.Clone(original, null, true, position, rotation);
-		}
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return Host.Clone(original, parent, true, position, rotation);
-		}
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return Host.Clone(original, parent); }
 	}
 
 	public sealed class GameObject : Object
@@ -82,7 +71,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -121,12 +109,7 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -169,7 +152,6 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 
 		public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Pending(this, methodName, Time.time + time)); }
-		public void CancelInvoke() { Host.invokes.RemoveAll(p => p.owner == (object)this); }
 		public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(p => p.owner == (object)this && p.method == methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
@@ -231,9 +213,7 @@ namespace UnityEngine
 			{
 				if (p.due > Time.time + Epsilon || !invokes.Contains(p)) continue;
 				invokes.Remove(p);
-				if (p.owner is Object o && o == null) continue;
-				if (p.owner is MonoBehaviour mb) Call(mb, p.method, null);
-				else if (p.owner is Action act) act();
+				if (p.owner is MonoBehaviour mb && mb != null) Call(mb, p.method, null);
 			}
 			foreach (Coroutine co in coroutines.ToArray())
 				if (!co.done && co.resumeAt <= Time.time + Epsilon) Step(co);
@@ -367,12 +347,6 @@ namespace UnityEngine
 			co.resumeAt = Time.time + (co.routine.Current is WaitForSeconds w ? w.seconds : Epsilon);
 		}
 
-		internal static void DestroyLater(Object obj, float t)
-		{
-			if (t <= 0f) { DestroyNow(obj); return; }
-			invokes.Add(new Pending((Action)(() => DestroyNow(obj)), null, Time.time + t));
-		}
-
 		internal static void DestroyNow(Object obj)
 		{
 			if (obj == null) return;
@@ -414,7 +388,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Object.Instantiate: a copy of the object, its children and components, references inside it pointed at the copies.</summary>
-		internal static T Clone<T>(T original, Transform parent, bool placed, Vector3? position, Quaternion rotation = default) where T : Object
+		internal static T Clone<T>(T original, Transform parent) where T : Object
 		{
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			if (source == null) throw new ArgumentException("Instantiate: the original is null or not a scene object");
@@ -423,7 +397,6 @@ namespace UnityEngine
 			copy.name = source.name + "(Clone)";
 			copy.SetActive(false);
 			copy.transform.SetParent(parent, false);
-			if (placed) { copy.transform.position = position.Value; copy.transform.rotation = rotation; }
 			foreach (var pair in map)
 				if (pair.Value is Component c && !(c is Transform))
 					for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
