@@ -32,11 +32,9 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
 		/// <summary>Particles emitted so far.</summary>
 		public int emitted { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
 		public void Emit(int count) { emitted += count; }
 	}
 
@@ -103,13 +101,7 @@ namespace UnityEngine.EventSystems
 {
 	public class BaseEventData { }
 
-	public class PointerEventData : BaseEventData
-	{
-		public Vector2 position;
-		public GameObject pointerDrag;
-	}
-
-	public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, BeginDrag, EndDrag }
+	public enum EventTriggerType { PointerClick, Drag, BeginDrag, EndDrag }
 
 	/// <summary>The Inspector's event wiring: the host adds entries, the EventSystem (Host.Click, Host.Drag) fires them.</summary>
 	public class EventTrigger : MonoBehaviour
@@ -126,7 +118,7 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	public struct Scene
 	{
@@ -149,8 +141,6 @@ namespace UnityEngine.SceneManagement
 		}
 
 		public static Scene GetActiveScene() { return active; }
-
-		public static void LoadScene(int buildIndex) { LoadScene(buildScenes[buildIndex]); }
 
 		/// <summary>The scene becomes active, every object not kept by DontDestroyOnLoad goes, sceneLoaded fires
 		/// (where the host builds the new scene), and the kept behaviours get OnLevelWasLoaded.</summary>

@@ -262,7 +262,7 @@ namespace UnityEngine
 
 		static void Fire(GameObject go, EventSystems.EventTriggerType type)
 		{
-			var data = new EventSystems.PointerEventData { position = Input.mousePosition, pointerDrag = go };
+			var data = new EventSystems.BaseEventData();
 			foreach (EventSystems.EventTrigger trigger in go.GetComponents<EventSystems.EventTrigger>())
 				foreach (EventSystems.EventTrigger.Entry e in trigger.triggers.ToArray())
 					if (e.eventID == type) e.callback.Invoke(data);
