@@ -14,12 +14,8 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    /// <summary>What a watched video grants. The stand-in grants Type "" and Amount 0.</summary>
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    /// <summary>What a watched video grants. The stand-in's carries nothing.</summary>
+    public class Reward : EventArgs { }
 
     public class RewardBasedVideoAd
     {
@@ -51,7 +47,7 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) return;
             loaded = false;
-            if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "", Amount = 0 });
+            if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }
     }
