@@ -6,17 +6,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { NonConsumable }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
-    public enum PurchaseFailureReason
-    {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-        UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
-    }
+    public enum PurchaseFailureReason { PaymentDeclined }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { }
 
     /// <summary>Test-side switches of the stand-in store.</summary>
     public static class StoreStandIn
@@ -50,10 +46,9 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        internal ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        internal ProductDefinition(string id) { this.id = id; }
         public string id { get; }
         public string storeSpecificId { get { return id; } }
-        public ProductType type { get; }
     }
 
     public class ProductMetadata
@@ -61,7 +56,7 @@ namespace UnityEngine.Purchasing
         internal ProductMetadata(decimal localizedPrice, string isoCurrencyCode)
         {
             this.localizedPrice = localizedPrice;
-            this.isoCurrencyCode = isoCurrencyCode ?? "";
+            this.isoCurrencyCode = isoCurrencyCode;
         }
         public decimal localizedPrice { get; }
         public string isoCurrencyCode { get; }
@@ -100,7 +95,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
         void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason);
     }
@@ -142,8 +136,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.RemoveAll(p => p.id == id);
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -151,16 +144,9 @@ namespace UnityEngine.Purchasing
     public static class UnityPurchasing
     {
         /// <summary>Answers the listener at once: OnInitialized with the builder's products and the
-        /// prices set in StoreStandIn, or OnInitializeFailed(NoProductsAvailable) if there are none.</summary>
+        /// prices set in StoreStandIn.</summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            if (listener == null) throw new ArgumentNullException(nameof(listener));
-            if (builder == null) throw new ArgumentNullException(nameof(builder));
-            if (builder.products.Count == 0)
-            {
-                listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-                return;
-            }
             List<Product> products = builder.products.ConvertAll(d => new Product(d, StoreStandIn.PriceOf(d.id)));
             StandInStore store = new StandInStore(listener, new ProductCollection(products));
             listener.OnInitialized(store, store);
@@ -182,9 +168,7 @@ namespace UnityEngine.Purchasing
 
         public void InitiatePurchase(Product product)
         {
-            if (product == null || products.WithID(product.definition.id) == null)
-                listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-            else if (!StoreStandIn.Paying)
+            if (!StoreStandIn.Paying)
                 listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
             else
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
@@ -192,12 +176,12 @@ namespace UnityEngine.Purchasing
 
         public T GetExtension<T>() where T : IStoreExtension
         {
-            return this is T extension ? extension : default(T);
+            return (T)(object)this;
         }
 
         public void RestoreTransactions(Action<bool> callback)
         {
-            if (callback != null) callback(true);
+            callback(true);
         }
     }
 }
