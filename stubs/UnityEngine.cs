@@ -95,7 +95,6 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls the named method, public or not, on every behaviour of this active object.</summary>
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value)
 		{
 			if (!activeInHierarchy) return;
