@@ -1,13 +1,12 @@
 using System;
-using System.Globalization;
-using System.IO;
 using System.Net.Http;
+using UnityEngine;
 
 namespace elvara
 {
     /// <summary>
-    /// Reads the current universal time from a time server: the date in the body of its answer,
-    /// else the HTTP Date header. DateTime.MinValue when the server can't be reached in time.
+    /// Reads the current universal time from a time server: the HTTP Date header of its answer.
+    /// DateTime.MinValue when the server can't be reached in time.
     /// </summary>
     public class UniversalTimeFetcher
     {
@@ -43,16 +42,6 @@ namespace elvara
                     client.Timeout = TimeSpan.FromSeconds(timeout);
                     using (HttpResponseMessage response = client.Send(new HttpRequestMessage(HttpMethod.Get, timeServerUrl)))
                     {
-                        if (response.IsSuccessStatusCode)
-                        {
-                            string body;
-                            using (StreamReader reader = new StreamReader(response.Content.ReadAsStream()))
-                                body = reader.ReadToEnd().Trim();
-                            DateTime time;
-                            if (DateTime.TryParse(body, CultureInfo.InvariantCulture,
-                                DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out time))
-                                return time;
-                        }
                         if (response.Headers.Date.HasValue)
                             return response.Headers.Date.Value.UtcDateTime;
                     }
@@ -60,7 +49,7 @@ namespace elvara
             }
             catch (Exception e)
             {
-                Console.WriteLine("UniversalTimeFetcher: " + e.Message);
+                Debug.Log("UniversalTimeFetcher: " + e.Message);
             }
             return DateTime.MinValue;
         }
