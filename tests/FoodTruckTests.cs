@@ -155,7 +155,7 @@ public class FoodTruckTests
 		Serve(t, dish); Host.Advance(3);
 		Make(t, dish, 0, 1, 3, 4); dish[6].DragTo(t.GrillHit);
 		Host.Advance(3.5f);
-		Assert.Equal((t.cook[0].transform.position + t.plate[0].transform.position) / 2, t.hand.transform.position);
+		Assert.Equal(Vector3.Lerp(t.cook[0].transform.position, t.plate[0].transform.position, 0.5f), t.hand.transform.position);
 	}
 
 	[Fact]
