@@ -201,10 +201,7 @@ public class PurchaseTimerTests
 		{
 			server.Prefixes.Add(url);
 			server.Start();
-			Task answer = server.GetContextAsync().ContinueWith(c =>
-			{
-				using (var w = new StreamWriter(c.Result.Response.OutputStream)) w.Write(DateTime.UtcNow.ToString("o"));
-			});
+			Task answer = server.GetContextAsync().ContinueWith(c => c.Result.Response.Close());  // HttpListener sends the Date header
 			Assert.Equal(TimeSpan.Zero, timer.GetTimeInternetAvailable());
 			await answer.WaitAsync(TimeSpan.FromSeconds(5));
 		}
