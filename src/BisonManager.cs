@@ -64,15 +64,15 @@ public class BisonManager : MonoBehaviour
 		runObj.getMousePosition ();
 	}
 	/// <summary>
-	/// A fence drop counts only within 1 unit of a fence slot; the loop takes the first slot in
-	/// range, whether or not that slot is already shown.
+	/// A fence drop counts only within 1 unit of a fence slot not yet shown; the loop takes the
+	/// first such slot in range.
 	/// </summary>
 	public void BarderEndDrag () {
 		bool isFound = false;
 		GameObject obj = null;
 		for (int i = 0; i < barderEnds.Length; i++) {			
 			dist = runObj.getDistance (barderEnds [i]);
-			if (dist < 1) {
+			if (dist < 1 && !barderEnds [i].activeSelf) {
 				obj = barderEnds [i];
 				isFound = true;
 				break;
@@ -160,6 +160,7 @@ public class BisonManager : MonoBehaviour
 						sands [i].SetActive (true);
 						hitObj.SetActive (true);
 						settingsMngr.DropSnd ();
+						break;
 					}
 				}
 			}

@@ -102,7 +102,9 @@ public class BuildingLevelsTests
 		GameObject[] woods = Kids(b.woods);
 		for (int i = 0; i < 3; i++) Assert.True(woods[i].DragTo(b.woodsEnd[i]));
 		Assert.True(b.woodsEnd.All(e => e.activeSelf) && b.sands.All(e => !e.activeSelf));
-		foreach (GameObject slot in b.barderEnds) Assert.True(b.border.DragTo(slot));
+		foreach (int slot in new[] { 0, 0, 1 }) Assert.True(b.border.DragTo(b.barderEnds[slot]));
+		Assert.False(b.pig.DragTo(b.pigEnd)); // a fence on a placed slot does not count
+		Assert.True(b.border.DragTo(b.barderEnds[2]));
 		Assert.True(b.barderEnds.All(e => e.activeSelf) && !b.border.activeSelf);
 		Assert.True(b.pig.DragTo(b.pigEnd));
 		Assert.True(b.pigEnd.activeSelf && !b.pig.activeSelf);
