@@ -58,7 +58,9 @@ public class BucketManager : MonoBehaviour
 	void EnableGrass () {
 		settingsMngr.StopSounds ();
 		bucket.SetActive (true);
-		bucketEnds [curMouthId].SetActive (false);
+		for (int i = 0; i < bucketEnds.Length; i++) {
+			bucketEnds [i].SetActive (false);
+		}
 		if (feedCount >= mouths.Length) {
 			bucket.EnableDrag (false);
 			GoToNext.Invoke ();

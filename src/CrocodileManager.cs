@@ -23,8 +23,8 @@ public class CrocodileManager : MonoBehaviour
     ObjManager curObjMngr;
     void Start()
     {
-        // The opening hint moves the hand from the tool to the first dust patch.
-        ExtensionMethods.arrowhandAnim(hand, toolMngr.btn, dusts[0], 1);
+        // The opening hint moves the hand from the tool to the first part to pick up.
+        ExtensionMethods.arrowhandAnim(hand, toolMngr.btn, chases[0], 1);
     }
     void Update()
     {

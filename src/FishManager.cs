@@ -126,6 +126,7 @@ public class FishManager : MonoBehaviour
 			curStep++;
 			// The level ends once every fish in cupFish has been placed.
 			if (curStep >= cupFish.Length) {
+				tool.EnableDrag (false);
 				LevelEnd ();
 			}
 		}

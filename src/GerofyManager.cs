@@ -380,6 +380,7 @@ public class GerofyManager : MonoBehaviour
 						chases [i].SetActive (false);
 						hitObj.SetActive (true);
 						settingsMngr.DropSnd ();
+						break;
 					}
 				}
 			}

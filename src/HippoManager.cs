@@ -96,6 +96,7 @@ public class HippoManager : MonoBehaviour {
             hipposEnd[curID].SetActive(true);
             if (curStep >= hipposEnd.Length)
             {
+                curStep = 0;
                 arrow.SetActive(true);
                 tabBtn.EnableDrag(true);
             }
@@ -186,6 +187,7 @@ public class HippoManager : MonoBehaviour {
                         chases[i].SetActive(false);
                         hitObj.SetActive(true);
                         settingsMngr.DropSnd();
+                        break;
                     }
                 }
             }

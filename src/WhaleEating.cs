@@ -68,8 +68,9 @@ public class WhaleEating : MonoBehaviour
                 settingsMngr.LevelFinishSnd();
             }
         }      
-        // The mouth closes after every drop, hit or miss.
+        // The mouth closes and the dragged food goes back after every drop, hit or miss.
         Fish.SetSprite(closesprs);
+        curObj.transform.position = pos;
     }
 
 }

@@ -335,8 +335,12 @@ public class WashFeedTests
 	{
 		Begin();
 		GerofyManager g = Gerofy("Gerofy");
+		g.chases[1].SetPosition(-5.8f, 0, 0);
+		GameObject tool = g.toolMngr.btn;
+		Host.Drag(tool, tool.transform.position, new Vector3(-5.9f, 0, 0), g.wheelHit.transform.position); // two parts in reach
+		Assert.True(g.chasesWheel[0].activeSelf && g.chases[1].activeSelf);
 		Carry(g);
-		Host.Click(g.tabBtn);
+		Assert.True(Host.Click(g.tabBtn));
 		Wash(g.cleanObjs, g.dusts[0]);
 		g.grasses[0].DragTo(0, -5); // no mouth
 		Assert.True(g.grasses[0].activeSelf && g.grasses[0].getAlpha() == 1);
@@ -384,6 +388,8 @@ public class WashFeedTests
 		foreach (GameObject hp in hippos) Assert.True(hp.DragTo(h.water));
 		Assert.All(h.hipposEnd, e => Assert.True(e.activeSelf));
 		Assert.True(Host.Click(h.tabBtn));
+		Carry(h);
+		Assert.All(h.chasesWheel, w => Assert.True(w.activeSelf));
 		Wash(c.cleanObjs, c.dusts[0]);
 		FeedAll(f);
 		Scene.Finished(h);
@@ -442,6 +448,7 @@ public class WashFeedTests
 		w.onComplete.AddListener(() => done = true);
 		w.Food.DragTo(3, 4); // 3 from the fish
 		Assert.Equal("closed", w.Fish.GetSprite().name);
+		Assert.Equal(Vector3.zero, w.Runobj.transform.position);
 		Assert.Equal(0f, w.Bar.transform.localScale.x);
 		for (int i = 1; i <= 5; i++)
 		{
@@ -494,6 +501,7 @@ public class WashFeedTests
 			GameObject shown = (id == 0 ? f.tankSFish : f.tankBFish)[0];
 			Assert.Equal("fish" + id, shown.activeSelf ? shown.GetSprite().name : null);
 		}
+		Assert.False(f.tool.DragTo(f.cupPos)); // no fish is left to hook
 		Scene.Finished(f);
 	}
 
