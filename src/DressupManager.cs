@@ -195,10 +195,10 @@ public class DressupManager : MonoBehaviour
         else
         {
             // Arrows are hidden at the first and last page, so stepping cannot leave the p3Groups
-            // range.
+            // range; a one-page group shows neither.
             if (curP3GID == 0)
             {
-                p3BtnDown.SetActive(true);
+                p3BtnDown.SetActive(p3Groups[curPartID].Length > 1);
                 p3BtnUp.SetActive(false);
             }
             else if (curP3GID == p3Groups[curPartID].Length - 1)
@@ -632,8 +632,8 @@ public class DressupManager : MonoBehaviour
         nextBtn.SetActive(true);
         particles[2].gameObject.SetActive(true);
         settingsMngr.LevelFinishSnd();
-        panel2.GetComponent<Animator>().Play("Pane2AnimR");
-        panel3.GetComponent<Animator>().Play("Pane3AnimR");
+        (isScrollAvailable ? panel2S : panel2).GetComponent<Animator>().Play("Pane2AnimR");
+        (isScrollAvailable ? panel3S : panel3).GetComponent<Animator>().Play("Pane3AnimR");
         settingsMngr.BtnClickSnd();
         hAd.SetActive(true);
         moreBtn.SetActive(true);

@@ -29,12 +29,13 @@ public class VideoAdHandler : MonoBehaviour
     /// <param name="cb">A void function</param>
     public  void ShowRewardVideo(Action cb)
     {
-        // If no ad is loaded, cb is dropped and a load is requested; the caller is not notified.
+        // If no ad is loaded, cb is dropped and a load is requested once the mediation handler
+        // exists; the caller is not notified.
         if (IsRewardedVideoAvailable())
         {
             ShowRewardVideo(cb, null, null);
         }
-        else
+        else if (CG_MediationHandler.Instance != null)
         {
             CG_MediationHandler.Instance.RequestRewardBasedVideo();
         }
@@ -69,7 +70,7 @@ public class VideoAdHandler : MonoBehaviour
             
 
         }
-        else
+        else if (CG_MediationHandler.Instance != null)
         {
             CG_MediationHandler.Instance.RequestRewardBasedVideo();
         }

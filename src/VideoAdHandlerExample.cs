@@ -17,7 +17,7 @@ public class VideoAdHandlerExample : MonoBehaviour
         {
             ShowRewardVideo(cb, null, null);
         }
-        else
+        else if (CG_MediationHandler.Instance != null)
         {
             CG_MediationHandler.Instance.RequestRewardBasedVideo();
         }

@@ -119,6 +119,9 @@ public class DressupVideoTests
 		Assert.Equal(new Vector3(-10, -5, 0), items[0].transform.position);
 		Assert.NotSame(d.modelPropsSpr[5], d.modelPartImgs[1].sprite);
 		Assert.NotSame(d.modelPropsSpr[1], d.modelPartImgs[0].sprite);
+		d.p3Groups[1] = "4"; // one page
+		Host.Click(parts[1]);
+		Assert.False(d.p3BtnDown.activeSelf || d.p3BtnUp.activeSelf);
 	}
 
 	[Fact]
@@ -138,6 +141,11 @@ public class DressupVideoTests
 		Host.Advance(0.2f);
 		d.Scroll3(bar);
 		Assert.True(d.p3BtnDownS.activeSelf && d.p3BtnUpS.activeSelf);
+		Assert.True(items[1].DragTo(d.modelParts[1]));
+		Host.Click(parts[0]);
+		Assert.True(items[0].DragTo(d.modelParts[0]) && Host.Click(d.doneBtn));
+		Assert.Equal("Pane3AnimR", d.panel3S.GetComponent<Animator>().state); // the panels on screen go
+		Assert.Equal("Pane2AnimR", d.panel2S.GetComponent<Animator>().state);
 	}
 
 	[Fact]
