@@ -34,9 +34,8 @@ public class DolphinPhoto : MonoBehaviour
     private void Awake()
     {
         Invoke("changeSnd", 1);
-        // The upper bound is exclusive, so the last sprite in PopupSpr is never picked; with 3
-        // sprites, only 0 and 1 are possible.
-        int num = Random.Range(0, PopupSpr.Length - 1);
+        // The upper bound is exclusive, so every sprite in PopupSpr can be picked.
+        int num = Random.Range(0, PopupSpr.Length);
         PopupImg.GetComponent<Image>().sprite = PopupSpr[num];
         // The index is kept as the object's name so OnEndDrag can compare it against the fish
         // names.
@@ -51,8 +50,8 @@ public class DolphinPhoto : MonoBehaviour
 
     void OnComplete(int n)
     {
-        // As above, the last child of MovePos is never chosen as a target.
-        int num = Random.Range(0, MovePos.transform.childCount - 1);
+        // As above, any child of MovePos can be chosen as a target.
+        int num = Random.Range(0, MovePos.transform.childCount);
 
         // Passes itself as the completion callback with the same n, so each fish keeps swimming
         // between random points.
@@ -107,16 +106,17 @@ public class DolphinPhoto : MonoBehaviour
 
     void OnCompletePhoto()
     {
-        // The level finishes only after 11 matches, yet the next popup is still set up after that.
+        // The level finishes after 11 matches, and no next popup is set up after that.
         if(PopupCount > 10)
         {
             DoneBtn.SetActive(true);
             FinalPart.SetActive(true);
             settingsMngr.LevelFinishSnd();
+            return;
         }
         settingsMngr.BtnClickSnd();
         Scanner.SetActive(true);
-        int num = Random.Range(0, PopupSpr.Length - 1);
+        int num = Random.Range(0, PopupSpr.Length);
         PopupImg.GetComponent<Image>().sprite = PopupSpr[num];
         ExtensionMethods.popUp(PopupImg, 0, 1, 1);
         PopupImg.name = string.Empty + num;

@@ -244,16 +244,19 @@ public class SeaWorldMenuTests
 			Host.Advance(lap == 0 ? 1f : 2f);
 			Assert.All(p.FishArr, f => Assert.Contains(f.transform.position, spots));
 		}
+		var seen = new System.Collections.Generic.HashSet<int>();
 		for (int n = 0; n < 11; n++)
 		{
 			Assert.False(p.DoneBtn.activeSelf);
 			int asked = int.Parse(p.PopupImg.name);
+			seen.Add(asked);
 			p.Scanner.DragTo(p.FishArr[asked]);
 			Assert.Equal("photo" + asked, p.FinalPopup.GetSprite().name);
 			Assert.False(p.Scanner.activeSelf);
 			Host.Advance(3f);
 		}
 		Assert.True(p.DoneBtn.activeSelf && p.FinalPart.activeSelf);
+		Assert.Contains(2, seen); // the last sprite is asked too
 	}
 
 	[Fact]
