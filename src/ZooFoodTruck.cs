@@ -246,6 +246,11 @@ public class ZooFoodTruck : MonoBehaviour
         if (charcurCount < CharMaxCount)
         {
             int rand = Random.Range(0, 2);
+            // The tutorial only ever uses slot 0.
+            if (!IsHandStart)
+            {
+                rand = 0;
+            }
 
             // Loops until it finds a free slot. The caller must make sure at least one slot is
             // free; with both slots taken this never ends, so filling the last free slot below
@@ -270,7 +275,8 @@ public class ZooFoodTruck : MonoBehaviour
                 CharOnScreen[rand] = true;
             }
 
-            if (CharOnScreen[0] && CharOnScreen[1])
+            // In the tutorial the next customer comes only when this one has walked off.
+            if ((CharOnScreen[0] && CharOnScreen[1]) || !IsHandStart)
             {
                 CancelInvoke("newCharEntry");
             }
@@ -604,9 +610,7 @@ public class ZooFoodTruck : MonoBehaviour
         Loader[0].SetActive(false);
         Bar[0].SetActive(false);
         Bar[0].SetScale(0, 1, 1);
-        // Re-enables the most recently dragged object, which may not be the cooked meat if another
-        // drag has started meanwhile.
-        CurObj.EnableDrag(true);
+        cook[0].EnableDrag(true);
 
     }
     void ResetLoader1()
@@ -614,7 +618,7 @@ public class ZooFoodTruck : MonoBehaviour
         Loader[1].SetActive(false);
         Bar[1].SetActive(false);
         Bar[1].SetScale(0, 1, 1);
-        CurObj.EnableDrag(true);
+        cook[1].EnableDrag(true);
     }
     void ResetCharLoader0()
     {

@@ -146,6 +146,7 @@ public class FoodTruckTests
 		Assert.False(Host.TakesInput(dish[3]));
 		Walk((1, dish[3]), (3, dish[4]), (4, dish[6]), (6, dish[9]), (9, t.plate[0]));
 		Assert.Equal(HotDog, t.plate1Ids.Take(5));
+		Assert.False(t.CharOnScreen[1]); // the tutorial only uses slot 0
 	}
 
 	[Fact]
