@@ -10,7 +10,7 @@ public class BucketManager : MonoBehaviour
 	public GameObject[] mouths;
 	public GameObject[] bucketEnds;
 	public UnityEvent GoToNext;
-	int feedCount, curMouthId;
+	int feedCount;
 	float dist;
 	Vector3 startPos;
 	GameObject curObj;
@@ -42,7 +42,6 @@ public class BucketManager : MonoBehaviour
 			// 3 second delay.
 			if (dist < 1 && !isEatsComplete [i]) {
 				isEatsComplete [i] = true;
-				curMouthId = i;
 				feedCount++;
 				settingsMngr.PlayParticleSnd (clipID);
 				bucket.EnableDrag (false);
