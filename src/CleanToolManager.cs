@@ -22,7 +22,7 @@ public class CleanToolManager : MonoBehaviour {
 	public GameObject[] bubbles;
 	public UnityEvent StartFeed;
 	int curID;
-	float dist, sclVal, a;
+	float dist, sclVal, cleanAmount;
 	Sprite curfoodSpr;
 	Vector3 startPos;
 	GameObject curObj;
@@ -71,18 +71,18 @@ public class CleanToolManager : MonoBehaviour {
 						if (showerMode == 0 || showerMode == 1) {
 							if (drops [i].getAlpha () < 1) {
 								drops [i].setAlpha (drops [i].getAlpha () + fadeSpeed);
-								a = drops.getAlpha ();
+								cleanAmount = drops.getAlpha ();
 							}
 						}
 						else {
 							if (bubbles [i].getAlpha () > 0) {
 								bubbles [i].setAlpha (bubbles [i].getAlpha () - fadeSpeed);
-								a = dusts.Length - bubbles.getAlpha ();
+								cleanAmount = dusts.Length - bubbles.getAlpha ();
 							}
 						}
 						// Progress is the total alpha divided by the spot count, e.g. 3 spots at
 						// 0.5 give 1.5 / 3 = 0.5 of the bar.
-						float f = a / dusts.Length;
+						float f = cleanAmount / dusts.Length;
 						bar.SetScale (f, 1, 1);
 						if (f >= 1) {
 							// Each full shower pass hands over to the next tool by mode: 0 goes to
@@ -114,12 +114,11 @@ public class CleanToolManager : MonoBehaviour {
 							drops [i].setAlpha (drops [i].getAlpha () - fadeSpeed);
 							curObjMngr.myParticle.Emit(1);
 						}
-						float f = dusts.getAlpha ();
-						float f2 = f / dusts.Length;
-						bar.SetScale (1 - f2, 1, 1);
+						float f = dusts.getAlpha () / dusts.Length;
+						bar.SetScale (1 - f, 1, 1);
 						// The scrubber is done when no dust alpha is left; control then goes back
 						// to the shower.
-						if (f2 <= 0) {
+						if (f <= 0) {
 							rub [curID] = false;
 							curObj.SetPosition (startPos);
 							progressBar.SetActive (false);
@@ -133,10 +132,9 @@ public class CleanToolManager : MonoBehaviour {
 							drops [i].setAlpha (drops [i].getAlpha () - fadeSpeed);
 							curObjMngr.myParticle.Emit(1);
 						}
-						float f = bubbles.getAlpha ();
-						float f2 = f / dusts.Length;
-						bar.SetScale (f2, 1, 1);
-						if (f2 >= 1) {
+						float f = bubbles.getAlpha () / dusts.Length;
+						bar.SetScale (f, 1, 1);
+						if (f >= 1) {
 							rub [curID] = false;
 							curObj.SetPosition (startPos);
 							progressBar.SetActive (false);

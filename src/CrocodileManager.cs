@@ -15,7 +15,7 @@ public class CrocodileManager : MonoBehaviour
     public UnityEngine.Events.UnityEvent Feeding;
     public bool[] rub = new bool[2];
     int curID, curG, chaseStep;
-    float dist, aa;
+    float dist, cleanAmount;
     bool isCatched, isFirst = false;
     Sprite curSpr;
     Vector3 startPos;
@@ -81,11 +81,11 @@ public class CrocodileManager : MonoBehaviour
                             // per drag frame, a patch at alpha 1 clears after 250 frames in range.
                             dusts[i].setAlpha(bubbles[i].getAlpha() - 0.004f);
                             bubbles[i].setAlpha(bubbles[i].getAlpha() - 0.004f);
-                            aa = dusts.Length - bubbles.getAlpha();
+                            cleanAmount = dusts.Length - bubbles.getAlpha();
                         }
-                        // Progress is the fraction of patches cleared. With 4 patches and aa at 2,
-                        // the bar sits at half width.
-                        float x = aa / dusts.Length;
+                        // Progress is the fraction of patches cleared. With 4 patches and cleanAmount
+                        // at 2, the bar sits at half width.
+                        float x = cleanAmount / dusts.Length;
                         bar.SetScale(x, 1, 1);
                         if (x >= 1)
                         {
@@ -109,13 +109,12 @@ public class CrocodileManager : MonoBehaviour
                         if (bubbles[i].getAlpha() < 1)
                         {
                             bubbles[i].setAlpha(bubbles[i].getAlpha() + 0.004f);
-                            aa = bubbles.getAlpha();
+                            cleanAmount = bubbles.getAlpha();
                             curObjMngr.myParticle.Emit(1);
                         }
-                        float b = bubbles.getAlpha();
                         // Soaping is complete when total bubble alpha equals the number of
                         // patches, so every bubble is at 1.
-                        float x = b / dusts.Length;
+                        float x = bubbles.getAlpha() / dusts.Length;
                         bar.SetScale(x, 1, 1);
                         if (x >= 1)
                         {
@@ -188,7 +187,7 @@ public class CrocodileManager : MonoBehaviour
                         }
                         settingsMngr.DropSnd();
                         // A missed drop sends the tool back to where this part was picked up.
-                        startPos = (chases[i].transform.position);
+                        startPos = chases[i].transform.position;
                         chases[i].SetActive(false);
                         curSpr = chases[i].GetComponent<Image>().sprite;
                         hitObj.SetSprite(curSpr, 100);

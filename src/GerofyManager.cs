@@ -57,7 +57,7 @@ public class GerofyManager : MonoBehaviour
 	/// At 0.004 per frame, one item takes 250 drag frames to fade fully in or out.
 	/// </summary>
 	float fadeSpeed=0.004f;
-	float a;
+	float cleanAmount;
 	bool isCatched;
 	bool isFirst;
 	bool isCompleted;
@@ -236,18 +236,18 @@ public class GerofyManager : MonoBehaviour
 						if (showerMode == 0 || showerMode == 1) {
 							if (drops [i].getAlpha () < 1f) {
 								drops [i].setAlpha (drops [i].getAlpha () + fadeSpeed);
-								a = drops.getAlpha ();
+								cleanAmount = drops.getAlpha ();
 							}
 						} else {
 							if (bubbles [i].getAlpha () > 0f) {
 								bubbles [i].setAlpha (bubbles [i].getAlpha () - fadeSpeed);
-								a = dusts.Length - bubbles.getAlpha ();
+								cleanAmount = dusts.Length - bubbles.getAlpha ();
 							}
 						}
 
-						// per reaches 1 when a equals dusts.Length, so drops and bubbles need at
-						// least as many entries as dusts.
-						float per = a / dusts.Length;
+						// per reaches 1 when cleanAmount equals dusts.Length, so drops and bubbles
+						// need at least as many entries as dusts.
+						float per = cleanAmount / dusts.Length;
 						bar.SetScale (per, 1f, 1f);
 						if (per >= 1) {
 							if (showerMode == 0) {
@@ -285,8 +285,7 @@ public class GerofyManager : MonoBehaviour
 							drops [i].setAlpha (drops [i].getAlpha () - fadeSpeed);
 							curObjMngr.myParticle.Emit (1);
 						}
-						float alph = dusts.getAlpha ();
-						float per = alph / dusts.Length;
+						float per = dusts.getAlpha () / dusts.Length;
 						bar.SetScale (1f - per, 1f, 1f);
 						if (per <= 0) {
 
@@ -305,8 +304,7 @@ public class GerofyManager : MonoBehaviour
 							drops [i].setAlpha (drops [i].getAlpha () - fadeSpeed);
 							curObjMngr.myParticle.Emit (1);
 						}
-						float alph = bubbles.getAlpha ();
-						float per = alph / dusts.Length;
+						float per = bubbles.getAlpha () / dusts.Length;
 						bar.SetScale (per, 1f, 1f);
 						if (per >= 1f) {
 							rub [curID] = false;
