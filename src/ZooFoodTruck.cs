@@ -77,7 +77,7 @@ public class ZooFoodTruck : MonoBehaviour
     int tempIndex, charCount, juicecount, finalCharcount , juicefilledCount;
 
     public int[] RandArry;
-    private int[] templist = new int[4];
+    private int[] charSprOrder = new int[4];
     bool isPlateDrag, IsWrng;
     Vector3 Pos;
 
@@ -92,14 +92,14 @@ public class ZooFoodTruck : MonoBehaviour
     GameObject platevar;
     public bool SecondVar = true;
 
-    int HandRand, tempval;
+    int handStep, tempval;
 
     void Start()
     {
         juicebutton.EnableDrag(false);
         hand.SetActive(false);
 
-        templist.GenerateRandArray(4);
+        charSprOrder.GenerateRandArray(4);
 
         for (int i = 0; i < Dishpopup.Length; i++)
         {
@@ -176,24 +176,24 @@ public class ZooFoodTruck : MonoBehaviour
                 print("Come new--------------------");
                 DishesOrder.EnableDrag(false);
 
-                HandRand = charcurCount;
+                handStep = charcurCount;
                
-                hand.arrowhandAnim(itemstartpos[HandRand], itemEndpos[HandRand], 1);
-                DishesOrder[HandRand].EnableDrag(true);
-                platevar = itemEndpos[HandRand];
+                hand.arrowhandAnim(itemstartpos[handStep], itemEndpos[handStep], 1);
+                DishesOrder[handStep].EnableDrag(true);
+                platevar = itemEndpos[handStep];
             }
             else
             {
                 DishesOrder1.EnableDrag(false);
 
-               HandRand = charcurCount;
+               handStep = charcurCount;
                 
 
-               print("Come new---------------222222222222222-----" + HandRand);
+               print("Come new---------------222222222222222-----" + handStep);
 
-                hand.arrowhandAnim(dogmeatArr[HandRand], itemEndpos[HandRand], 1);
-                DishesOrder1[HandRand].EnableDrag(true);
-                platevar = itemEndpos[HandRand];
+                hand.arrowhandAnim(dogmeatArr[handStep], itemEndpos[handStep], 1);
+                DishesOrder1[handStep].EnableDrag(true);
+                platevar = itemEndpos[handStep];
 
             }
         }
@@ -262,15 +262,15 @@ public class ZooFoodTruck : MonoBehaviour
 
             if (rand == 1)
             {
-                // templist is a shuffled order of 4 sprite indices. finalCharcount goes 0..3 and
-                // then reshuffles, so four customers in a row never repeat a look.
-                Charecters[rand].SetSprite(CharSpr[templist[finalCharcount]]);
+                // charSprOrder is a shuffled order of 4 sprite indices. finalCharcount goes 0..3
+                // and then reshuffles, so four customers in a row never repeat a look.
+                Charecters[rand].SetSprite(CharSpr[charSprOrder[finalCharcount]]);
                 Charecters[rand].moveTo(Charecters[rand], Endpos, 1, gameObject, "OrderPopUp2");
                 CharOnScreen[rand] = true;
             }
             else
             {
-                Charecters[rand].SetSprite(CharSpr[templist[finalCharcount]]);
+                Charecters[rand].SetSprite(CharSpr[charSprOrder[finalCharcount]]);
                 Charecters[rand].moveTo(Charecters[rand], MidPos, 1, gameObject, "OrderPopUp1");
                 CharOnScreen[rand] = true;
             }
@@ -292,7 +292,7 @@ public class ZooFoodTruck : MonoBehaviour
             else
             {
                 finalCharcount = 0;
-                templist.GenerateRandArray(4);
+                charSprOrder.GenerateRandArray(4);
             }
         }
         else
@@ -307,13 +307,13 @@ public class ZooFoodTruck : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears plate a (0 or 1): all slots go to 99, counts and bun flags are cleared and checklist
-    /// popups are hidden. a == 3 instead resets the juice state. Any value also resets the tutorial
+    /// Clears plate 0 or 1: all slots go to 99, counts and bun flags are cleared and checklist
+    /// popups are hidden. plate == 3 instead resets the juice state. Any value also resets the tutorial
     /// step while the tutorial runs.
     /// </summary>
-    void PlateReset(int a)
+    void PlateReset(int plate)
     {
-        if (a == 0)
+        if (plate == 0)
         {
             for (int i = 0; i < plate1Objects.Length; i++)
             {
@@ -355,7 +355,7 @@ public class ZooFoodTruck : MonoBehaviour
             IsBunonplate[0] = false;
         }
 
-        if (a == 1)
+        if (plate == 1)
         {
             for (int i = 0; i < plate2Objects.Length; i++)
             {
@@ -393,7 +393,7 @@ public class ZooFoodTruck : MonoBehaviour
             plate2count = 0;
             IsBunonplate[1] = false;
         }
-        if(a == 3)
+        if(plate == 3)
         {
             juicefilledCount = 0;
             IsJuiceGiven[0] = false;
@@ -401,20 +401,20 @@ public class ZooFoodTruck : MonoBehaviour
         }
         if (!IsHandStart)
         {
-            HandRand = 0;
+            handStep = 0;
             firststep = false;
 
         }
       
     }
 
-    void meatGrillReset(int z)
+    void meatGrillReset(int grill)
     {
-        GrillStatus[z] = false;
-        cook[z].transform.GetChild(0).gameObject.SetActive(false);
-        cook[z].transform.GetChild(1).gameObject.SetActive(false);
+        GrillStatus[grill] = false;
+        cook[grill].transform.GetChild(0).gameObject.SetActive(false);
+        cook[grill].transform.GetChild(1).gameObject.SetActive(false);
 
-        cook[z].EnableDrag(false);
+        cook[grill].EnableDrag(false);
     }
 
     #region BurgerProcess
@@ -589,9 +589,9 @@ public class ZooFoodTruck : MonoBehaviour
 
     #region GrillProcess
     /// <summary>
-    /// Uses the first free grill. If both are busy the meat is ignored; b is not used.
+    /// Uses the first free grill. If both are busy the meat is ignored; meatId is not used.
     /// </summary>
-    void GrillMeat(int b)
+    void GrillMeat(int meatId)
     {
         if (!GrillStatus[0])
         {
@@ -644,11 +644,11 @@ public class ZooFoodTruck : MonoBehaviour
     /// Called by the 3-second bar when cooking is done. The meat becomes draggable and the tutorial
     /// hand points at its plate.
     /// </summary>
-    void SetGrilledMeatToppings(int x)
+    void SetGrilledMeatToppings(int grill)
     {
-        cook[x].EnableDrag(true);
+        cook[grill].EnableDrag(true);
 
-        if (x == 0)
+        if (grill == 0)
         {
             ResetLoader0();
 
@@ -656,8 +656,8 @@ public class ZooFoodTruck : MonoBehaviour
             
             if(!IsHandStart)
             {
-                hand.arrowhandAnim(cook[x], platevar, 1);
-                HandRand++;
+                hand.arrowhandAnim(cook[grill], platevar, 1);
+                handStep++;
             }
         }
         else
@@ -666,7 +666,7 @@ public class ZooFoodTruck : MonoBehaviour
         }
     }
 
-    void StartMeatFry(int c)
+    void StartMeatFry(int grill)
     {
 
         // Cook sprites come in pairs per meat: id 5 uses CookSpr[0] and [1], id 6 uses [2] and
@@ -674,9 +674,9 @@ public class ZooFoodTruck : MonoBehaviour
         int tempId = CurDragId - 5;
 
         hand.HideHand();
-        foreach (Transform part in cook[c].transform) part.gameObject.SetActive(true);
+        foreach (Transform part in cook[grill].transform) part.gameObject.SetActive(true);
 
-        if (c == 0)
+        if (grill == 0)
         {
             if (CurDragId == 5)
             {
@@ -684,7 +684,7 @@ public class ZooFoodTruck : MonoBehaviour
                 cook[0].transform.GetChild(1).gameObject.SetSprite(CookSpr[tempId + 1]);
                 Loader[0].SetActive(true);
                 Bar[0].SetActive(true);
-                Bar[0].scaleTo(1, 1, 1, 3, gameObject, "SetGrilledMeatToppings", c);
+                Bar[0].scaleTo(1, 1, 1, 3, gameObject, "SetGrilledMeatToppings", grill);
             }
             else
             {
@@ -692,7 +692,7 @@ public class ZooFoodTruck : MonoBehaviour
                 cook[0].transform.GetChild(1).gameObject.SetSprite(CookSpr[tempId + 2]);
                 Loader[0].SetActive(true);
                 Bar[0].SetActive(true);
-                Bar[0].scaleTo(1, 1, 1, 3, gameObject, "SetGrilledMeatToppings", c);
+                Bar[0].scaleTo(1, 1, 1, 3, gameObject, "SetGrilledMeatToppings", grill);
             }
             // Encodes the grill slot in the name; MeatEndDrag and SetToppings read it back to free
             // the grill.
@@ -700,7 +700,7 @@ public class ZooFoodTruck : MonoBehaviour
             cook[0].SetActive(true);
             cook[0].transform.GetChild(1).gameObject.FadeTo(0, 1, 3);
         }
-        if (c == 1)
+        if (grill == 1)
         {
             
             if (CurDragId == 5)
@@ -709,7 +709,7 @@ public class ZooFoodTruck : MonoBehaviour
                 cook[1].transform.GetChild(1).gameObject.SetSprite(CookSpr[tempId + 1]);
                 Loader[1].SetActive(true);
                 Bar[1].SetActive(true);
-                Bar[1].scaleTo(1, 1, 1, 3, gameObject, "SetGrilledMeatToppings", c);
+                Bar[1].scaleTo(1, 1, 1, 3, gameObject, "SetGrilledMeatToppings", grill);
             }
             else
             {
@@ -719,7 +719,7 @@ public class ZooFoodTruck : MonoBehaviour
                 cook[1].transform.GetChild(1).gameObject.SetSprite(CookSpr[tempId + 2]);
                 Loader[1].SetActive(true);
                 Bar[1].SetActive(true);
-                Bar[1].scaleTo(1, 1, 1, 3, gameObject, "SetGrilledMeatToppings", c);
+                Bar[1].scaleTo(1, 1, 1, 3, gameObject, "SetGrilledMeatToppings", grill);
             }
 
             cook[1].name = "Cook-" + CurDragId + "-1";
@@ -729,14 +729,14 @@ public class ZooFoodTruck : MonoBehaviour
 
     }
 
-    public void MeatBeginDrag(GameObject obj1)
+    public void MeatBeginDrag(GameObject obj)
     {
         if (hand != null)
         {
             hand.HideHand();
         }
 
-        CurObj = obj1;
+        CurObj = obj;
         Pos = CurObj.transform.position;
 
         CurDragId = int.Parse(CurObj.name.Split('-')[1]);
@@ -894,10 +894,10 @@ public class ZooFoodTruck : MonoBehaviour
     #endregion Final Plate
 
     /// <summary>
-    /// Customer o leaves, served or timed out. It clears that slot's flags and ticks, and the
+    /// The customer in slot leaves, served or timed out. It clears that slot's flags and ticks, and the
     /// walk-out callback spawns the next customer.
     /// </summary>
-    void charecterExit(int o)
+    void charecterExit(int slot)
     {
         if (!IsHandStart)
         {
@@ -905,33 +905,33 @@ public class ZooFoodTruck : MonoBehaviour
             SecondVar = false;
         }
 
-        if (o == 0)
+        if (slot == 0)
         {
-            CharLoader[o].SetActive(false);
+            CharLoader[slot].SetActive(false);
             ResetCharLoader0();
 
-            Dishpopup[o].popUp(1, 0, 1);
-            CharOnScreen[o] = false;
+            Dishpopup[slot].popUp(1, 0, 1);
+            CharOnScreen[slot] = false;
             
-                Charecters[o].moveTo(Charecters[o], startPos, 1, gameObject, "newCharEntry");
-            IsFoodServed[o] = false;
-            IsJuiceGiven[o] = false;
-            FoodTick[o].SetActive(false);
-            juicetick[o].SetActive(false);
+                Charecters[slot].moveTo(Charecters[slot], startPos, 1, gameObject, "newCharEntry");
+            IsFoodServed[slot] = false;
+            IsJuiceGiven[slot] = false;
+            FoodTick[slot].SetActive(false);
+            juicetick[slot].SetActive(false);
         }
 
         else
         {
-            CharLoader[o].SetActive(false);
+            CharLoader[slot].SetActive(false);
             ResetCharLoader1();
-            Dishpopup[o].popUp(1, 0, 1);
-            CharOnScreen[o] = false;
+            Dishpopup[slot].popUp(1, 0, 1);
+            CharOnScreen[slot] = false;
             
-            Charecters[o].moveTo(Charecters[o], finalEndpos, 1, gameObject, "newCharEntry");
-            IsFoodServed[o] = false;
-            IsJuiceGiven[o] = false;
-            FoodTick[o].SetActive(false);
-            juicetick[o].SetActive(false);
+            Charecters[slot].moveTo(Charecters[slot], finalEndpos, 1, gameObject, "newCharEntry");
+            IsFoodServed[slot] = false;
+            IsJuiceGiven[slot] = false;
+            FoodTick[slot].SetActive(false);
+            juicetick[slot].SetActive(false);
         }
 
         // The tutorial ends after its second exit (charCount already 1). charcurCount and both
@@ -956,20 +956,20 @@ public class ZooFoodTruck : MonoBehaviour
     }
 
     /// <summary>
-    /// Checks the dragged plate (CurDragId 0 or 1) against customer g. Slot 0 of the plate ids
+    /// Checks the dragged plate (CurDragId 0 or 1) against the customer in slot. Slot 0 of the plate ids
     /// decides the dish: 0 means burger, 1 means hot dog.
     /// </summary>
-    void finalPlateCheck(int g)
+    void finalPlateCheck(int slot)
     {
-        int[] arry;
+        int[] plateIds;
 
         if (CurDragId == 0)
         {
-            arry = plate1Ids;
+            plateIds = plate1Ids;
         }
         else
         {
-            arry = plate2Ids;
+            plateIds = plate2Ids;
         }
 
         if ((CurDragId == 0 && plate1Ids[0] == 0) || (CurDragId == 1 && plate2Ids[0] == 0))
@@ -983,29 +983,29 @@ public class ZooFoodTruck : MonoBehaviour
             tom4 = 0;
             // Counts the burger parts 3, 5, 4, 2 and 7. With duplicates refused in SetToppings, a
             // total of 5 means all five are present, e.g. bun plus 3,5,4,2,7.
-            for (int i = 0; i < arry.Length; i++)
+            for (int i = 0; i < plateIds.Length; i++)
             {
-                if (arry[i] == 3)
+                if (plateIds[i] == 3)
                 {
                     burger0++;
                 }
 
-                if (arry[i] == 5)
+                if (plateIds[i] == 5)
                 {
                     patty1++;
                 }
 
-                if (arry[i] == 4)
+                if (plateIds[i] == 4)
                 {
                     cheese2++;
                 }
 
-                if (arry[i] == 2)
+                if (plateIds[i] == 2)
                 {
                     tom4++;
                 }
 
-                if (arry[i] == 7)
+                if (plateIds[i] == 7)
                 {
                     chesse3++;
                 }
@@ -1015,14 +1015,14 @@ public class ZooFoodTruck : MonoBehaviour
             // it gets no error hand either.
             if (burger0 + patty1 + cheese2 + chesse3 + tom4 == 5)
             {
-                if (curRecipeOder[g] == 0)
+                if (curRecipeOder[slot] == 0)
                 {
                     settingsMngr.RevealSnd();
                     PlateReset(CurDragId);
-                    print("G" + g);
-                    FoodTick[g].SetActive(true);
-                    IsFoodServed[g] = true;
-                    finalDishCheck(g);
+                    print("G" + slot);
+                    FoodTick[slot].SetActive(true);
+                    IsFoodServed[slot] = true;
+                    finalDishCheck(slot);
                 }
             }
             else
@@ -1055,24 +1055,24 @@ public class ZooFoodTruck : MonoBehaviour
             onion2 = 0;
             mustard3 = 0;
 
-            for (int i = 0; i < arry.Length; i++)
+            for (int i = 0; i < plateIds.Length; i++)
             {
-                if (arry[i] == 3)
+                if (plateIds[i] == 3)
                 {
                     dog0++;
                 }
 
-                if (arry[i] == 4)
+                if (plateIds[i] == 4)
                 {
                     bun1++;
                 }
 
-                if (arry[i] == 6)
+                if (plateIds[i] == 6)
                 {
                     onion2++;
                 }
 
-                if (arry[i] == 9)
+                if (plateIds[i] == 9)
                 {
                     mustard3++;
                 }
@@ -1082,13 +1082,13 @@ public class ZooFoodTruck : MonoBehaviour
             // here.
             if (dog0 + bun1 + onion2 + mustard3 == 4)
             {
-                if (curRecipeOder[g] == 1)
+                if (curRecipeOder[slot] == 1)
                 {
                     PlateReset(CurDragId);
-                    print("G" + g);
-                    FoodTick[g].SetActive(true);
-                    IsFoodServed[g] = true;
-                    finalDishCheck(g);
+                    print("G" + slot);
+                    FoodTick[slot].SetActive(true);
+                    IsFoodServed[slot] = true;
+                    finalDishCheck(slot);
                 }
             }
             else
@@ -1115,9 +1115,9 @@ public class ZooFoodTruck : MonoBehaviour
     /// Juice only counts after a full on/off cycle of the juicer (juicefilledCount reaches 2). The
     /// counter is reset only when a serve succeeds.
     /// </summary>
-    void finalJuiceserve(int a)
+    void finalJuiceserve(int slot)
     {
-        if (a == 0 && juicefilledCount >= 2)
+        if (slot == 0 && juicefilledCount >= 2)
         {
             juicetick[0].SetActive(true);
             IsJuiceGiven[0] = true;
@@ -1126,7 +1126,7 @@ public class ZooFoodTruck : MonoBehaviour
             juicefilledCount = 0;
         }
 
-        if (a == 1 && juicefilledCount >= 2)
+        if (slot == 1 && juicefilledCount >= 2)
         {
             juicetick[1].SetActive(true);
             IsJuiceGiven[1] = true;
@@ -1141,14 +1141,14 @@ public class ZooFoodTruck : MonoBehaviour
     /// A customer leaves only when both food and juice are served. charcurCount counts served
     /// customers and drives both the tutorial steps and the end-of-level limit in newCharEntry.
     /// </summary>
-    void finalDishCheck(int a)
+    void finalDishCheck(int slot)
     {
-        print("from final dish" + a);
-        if (IsFoodServed[a] && IsJuiceGiven[a])
+        print("from final dish" + slot);
+        if (IsFoodServed[slot] && IsJuiceGiven[slot])
         {
-            print("Both is Served/" + a);
+            print("Both is Served/" + slot);
             charcurCount++;
-            charecterExit(a);
+            charecterExit(slot);
         }
     }
 
@@ -1156,9 +1156,9 @@ public class ZooFoodTruck : MonoBehaviour
     /// Orders plate sprites so parts stack in a fixed draw order whatever order they are dropped
     /// in. Index 0 stays the bun.
     /// </summary>
-    void ShufflePlate(int n, int q,GameObject obj)
+    void ShufflePlate(int n, int plate,GameObject obj)
     {
-        if (q == 0)
+        if (plate == 0)
         {
             if (plate1Ids[0] == 0)
             {
@@ -1258,14 +1258,14 @@ public class ZooFoodTruck : MonoBehaviour
     /// Opens the ingredient checklist the first time a bun lands on an empty plate (count just
     /// became 1). Burger uses popups 0/1 and hot dog uses 2/3 per plate.
     /// </summary>
-    void toppingsCheckPopup(int a)
+    void toppingsCheckPopup(int plate)
     {
         if (CurDragId == 0)
         {
             //Burger
                 if (plate1Ids[0] == 0 || plate2Ids[0] == 0)
                 {
-                    if (a == 0)
+                    if (plate == 0)
                     {
                         if (plate1Ids[0] == 0)
                         {
@@ -1295,7 +1295,7 @@ public class ZooFoodTruck : MonoBehaviour
             {
             if (plate1Ids[0] == 1 || plate2Ids[0] == 1)
             {
-                if (a == 0)
+                if (plate == 0)
                 {
                     if (plate1Ids[0] == 1)
                     {
@@ -1425,12 +1425,12 @@ public class ZooFoodTruck : MonoBehaviour
     
 
     /// <summary>
-    /// Adds the dragged item CurDragId to plate t (0 or 1); any other t does nothing. The plate 1
+    /// Adds the dragged item CurDragId to plate 0 or 1; any other plate does nothing. The plate 1
     /// branch has the same rules as plate 0 but no tutorial hand steps.
     /// </summary>
-    void SetToppings(int t)
+    void SetToppings(int plate)
     {
-        if (t == 0)
+        if (plate == 0)
         {
             bool same = false;
             // Duplicate ids are refused. Empty slots hold 99, so they never match a real drag id.
@@ -1509,7 +1509,7 @@ public class ZooFoodTruck : MonoBehaviour
                 // popup in the same drop.
                 checkTick();
 
-                // Tutorial hand: for the first customer it walks HandRand through
+                // Tutorial hand: for the first customer it walks handStep through
                 // itemstartpos/itemEndpos up to index 7, then points from itemstartpos[8] to
                 // itemEndpos[4]. Other customers follow the dogmeatArr/DogmeatEndpos path.
                 if (!IsHandStart)
@@ -1523,25 +1523,25 @@ public class ZooFoodTruck : MonoBehaviour
                             if (SecondVar)
                             {
                                 
-                                HandRand++;
-                                hand.arrowhandAnim(itemstartpos[HandRand], itemEndpos[HandRand], 1);
-                                DishesOrder[HandRand].EnableDrag(true);
+                                handStep++;
+                                hand.arrowhandAnim(itemstartpos[handStep], itemEndpos[handStep], 1);
+                                DishesOrder[handStep].EnableDrag(true);
                             }
                             else
                             {
                                 
-                                hand.arrowhandAnim(dogmeatArr[HandRand], itemEndpos[HandRand], 1);
-                                DishesOrder1[HandRand].EnableDrag(true);
+                                hand.arrowhandAnim(dogmeatArr[handStep], itemEndpos[handStep], 1);
+                                DishesOrder1[handStep].EnableDrag(true);
                             }
                         }
                         else
                         {
-                            if (HandRand < 7)
+                            if (handStep < 7)
                             {
-                                HandRand++;
-                                hand.arrowhandAnim(itemstartpos[HandRand], itemEndpos[HandRand], 1);
-                                DishesOrder[HandRand].EnableDrag(true);
-                                print("else------>" + HandRand);
+                                handStep++;
+                                hand.arrowhandAnim(itemstartpos[handStep], itemEndpos[handStep], 1);
+                                DishesOrder[handStep].EnableDrag(true);
+                                print("else------>" + handStep);
                             }
                             else
                             {
@@ -1554,9 +1554,9 @@ public class ZooFoodTruck : MonoBehaviour
                     else
                     {
                         print("2nd Customer----------------");
-                        HandRand++;
-                        hand.arrowhandAnim(dogmeatArr[HandRand], DogmeatEndpos[HandRand], 1);
-                        DishesOrder1[HandRand].EnableDrag(true);
+                        handStep++;
+                        hand.arrowhandAnim(dogmeatArr[handStep], DogmeatEndpos[handStep], 1);
+                        DishesOrder1[handStep].EnableDrag(true);
                     }
 
                 }
@@ -1574,7 +1574,7 @@ public class ZooFoodTruck : MonoBehaviour
             }
         }
 
-        else if (t == 1)
+        else if (plate == 1)
         {
             bool same = false;
             for (int i = 0; i < plate2Ids.Length; i++)
