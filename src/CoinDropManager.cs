@@ -80,12 +80,12 @@ public class CoinDropManager : MonoBehaviour {
 	/// Ticks down once per call; below 1 it stops the repeat, starts the level, locks the CoinDrop
 	/// drag and hides this panel.
 	/// </summary>
-	void StartCoutDown () {
+	void StartCountDown () {
 		print (countDown);
 		countDown--;
 		countDownTxt.text = countDown.ToString ();
 		if (countDown < 1) {
-			CancelInvoke ("StartCoutDown");
+			CancelInvoke ("StartCountDown");
 			startLevel.Invoke ();
 			if(coinDrop != null)
 				coinDrop.EnableDrag (false);

@@ -10,15 +10,15 @@ public class CoinUpdate : MonoBehaviour
 			// A stored 0 counts as a first run, so an empty balance is refilled to 300.
 			if (PlayerPrefs.GetInt("CoinCount") == 0)
 				PlayerPrefs.SetInt ("CoinCount", 300);
-			// With bl false the 99 is not used; this only shows the stored balance.
+			// With animate false the 99 is not used; this only shows the stored balance.
 			UpdateCoin(99, false);
 	}
 	/// <summary>
-	/// bl true adds n at once and animates the label; the shown total changes only when the
+	/// animate true adds n at once and animates the label; the shown total changes only when the
 	/// animation calls HideAnimTxt.
 	/// </summary>
-	public void UpdateCoin(int n, bool bl){
-			if (bl)
+	public void UpdateCoin(int n, bool animate){
+			if (animate)
 		{
 				animTxt.text = "+" + n;
 				animTxt.gameObject.SetActive(true);

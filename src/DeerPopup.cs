@@ -13,11 +13,11 @@ public class DeerPopup : MonoBehaviour
     /// <summary>
     /// dropCount is shared by ear bugs and eye drops; each task resets it to 0 when it finishes.
     /// </summary>
-    int step, curId, ount, dropCount, curEyeRedId;
+    int step, curId, count, dropCount, curEyeRedId;
     /// <summary>
     /// Sized for two eyes, so eyeReds must have at most two entries.
     /// </summary>
-    bool[] isEyeDroped = new bool[2];
+    bool[] isEyeDropped = new bool[2];
     float dist;
     Vector3 startPos;
     Sprite curSpr;
@@ -78,15 +78,15 @@ public class DeerPopup : MonoBehaviour
     }
     public void EndDragDrops()
     {
-        bool tr = false;
+        bool isFound = false;
         for (int i = 0; i < eyeReds.Length; i++)
         {
             dist = runObj.getDistance(eyeReds[i]);
-            if (dist < 1f && !isEyeDroped[i])
+            if (dist < 1f && !isEyeDropped[i])
             {
-                tr = true;
+                isFound = true;
                 dropCount++;
-                isEyeDroped[i] = true;
+                isEyeDropped[i] = true;
                 settingsMngr.DropSnd();
                 curEyeRedId = i;
                 curObj.SetActive(false);
@@ -97,7 +97,7 @@ public class DeerPopup : MonoBehaviour
                 break;
             }
         }
-        if (!tr)
+        if (!isFound)
             curObj.SetSprite(curSpr, 100);
         curObj.setAlpha(1);
         runObj.SetActive(false);

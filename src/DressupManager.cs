@@ -233,16 +233,16 @@ public class DressupManager : MonoBehaviour
             // Each character of p3Groups[curPartID] is one page's item count, read as a single
             // digit, so a page holds at most 9 items.
             curItemCount = int.Parse(p3Groups[curPartID][curP3GID].ToString());
-            int lol = 0;
+            int pageOffset = 0;
             for (int i = 0; i < curP3GID; i++)
             {
-                lol += int.Parse(p3Groups[curPartID][i].ToString());
+                pageOffset += int.Parse(p3Groups[curPartID][i].ToString());
             }
 
             // Offset of the page's first sprite. For example, with p3Groups entry "432",
             // panel3PropsCount 9, part 1 and page 2, the offset is 9 + 4 + 3 = 16, and 2 items are
             // shown.
-            propsRefCount = curPartID * panel3PropsCount + lol;
+            propsRefCount = curPartID * panel3PropsCount + pageOffset;
         }
 
         GameObject[] otherPropsObj = new GameObject[curItemCount];
@@ -446,13 +446,13 @@ public class DressupManager : MonoBehaviour
     /// Returns 2 below 0.3, 0 above 0.7 and 1 between them. 2 shows only the up arrow, 0 only the
     /// down arrow, and 1 shows both.
     /// </summary>
-    private int ValueCheck(float ft)
+    private int ValueCheck(float value)
     {
-        if(ft < 0.3f)
+        if(value < 0.3f)
         {
             return 2;
         }
-        else if(ft > 0.7f)
+        else if(value > 0.7f)
         {
             return 0;
         }

@@ -11,7 +11,7 @@ public class ExampleProject : MonoBehaviour
     public Transform BgParent;
     public Text debugText;
     public Transform nParent;
-	Plane[] ExampleProjectTransform;
+	Plane[] planes;
 
 	void Awake()
 	{

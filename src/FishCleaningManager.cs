@@ -25,7 +25,7 @@ public class FishCleaningManager : MonoBehaviour
 	int CurId;
 	float scaleVal;
 	public bool isCleaning;
-	Sprite CurSprs;
+	Sprite CurSpr;
 	// Use this for initialization
 	void Start ()
 	{
@@ -55,7 +55,7 @@ public class FishCleaningManager : MonoBehaviour
 		// Tool object names must parse as their index 0 to 3, which also picks the dragSprs entry.
 		CurId = int.Parse (Curobj.name);
 		pos = Curobj.transform.position;
-		CurSprs = Curobj.GetSprite ();
+		CurSpr = Curobj.GetSprite ();
 		Curobj.SetSprite (dragSprs [CurId]);
 	}
 
@@ -76,7 +76,7 @@ public class FishCleaningManager : MonoBehaviour
 					Bar.transform.localScale = new Vector3 (scaleVal, 1f, 1f);
 					Curobj.transform.GetChild (0).gameObject.SetActive (true);
 					settingsMngr.PlayPartSnd (4);
-					prograssCheck ();
+					progressCheck ();
 				}
 			}
 			if (CurId == 1) {
@@ -89,7 +89,7 @@ public class FishCleaningManager : MonoBehaviour
 					Bar.transform.localScale = new Vector3 (scaleVal, 1f, 1f);
 					Curobj.transform.GetChild (0).GetComponent<ParticleSystem> ().Emit (10);
 					settingsMngr.PlayPartSnd (4);
-					prograssCheck ();
+					progressCheck ();
 				}
 			}
 			if (CurId == 2) {
@@ -103,7 +103,7 @@ public class FishCleaningManager : MonoBehaviour
 					Bar.transform.localScale = new Vector3 (scaleVal, 1f, 1f);
 					Curobj.transform.GetChild (0).gameObject.SetActive (true);
 					settingsMngr.PlayPartSnd (2);
-					prograssCheck ();
+					progressCheck ();
 				}
 			}
 			if (CurId == 3) {
@@ -115,7 +115,7 @@ public class FishCleaningManager : MonoBehaviour
 					Loader.SetActive (true);
 					Bar.transform.localScale = new Vector3 (scaleVal, 1f, 1f);
 					settingsMngr.PlayPartSnd (4);
-					prograssCheck ();
+					progressCheck ();
 				}
 			}
 		
@@ -125,7 +125,7 @@ public class FishCleaningManager : MonoBehaviour
 	public void EndDrag ()
 	{
 		settingsMngr.StopSounds ();
-		Curobj.SetSprite (CurSprs);
+		Curobj.SetSprite (CurSpr);
 		Curobj.transform.position = pos;
 		// Only tools 0 and 2 use an active child; tool 1 emits particles instead.
 		if (CurId == 0 || CurId == 2) {
@@ -133,7 +133,7 @@ public class FishCleaningManager : MonoBehaviour
 		}
 	}
 
-	void prograssCheck ()
+	void progressCheck ()
 	{
 		if (scaleVal >= 0.98f) {
 			scaleVal = 0f;
@@ -157,7 +157,7 @@ public class FishCleaningManager : MonoBehaviour
 
 			// Clearing isCleaning ignores the rest of this drag until the next BeginDrag.
 			isCleaning = false;
-			Curobj.SetSprite (CurSprs);
+			Curobj.SetSprite (CurSpr);
 			Curobj.transform.position = pos;
 		}
 	}

@@ -92,7 +92,7 @@ public class FishManager : MonoBehaviour
 		curObj.SetPosition (startPos);
 	}
 
-	void EnablTool1 ()
+	void EnableTool1 ()
 	{
 
 		cupTool.EnableDrag ();
@@ -195,7 +195,7 @@ public class FishManager : MonoBehaviour
 		cupToolFish.SetSprite (curSpr);
 		dummyFish.SetActive (false);
 		cupToolFish.SetActive (true);
-		EnablTool1 ();
+		EnableTool1 ();
 	}
 
 	public void LevelEnd ()

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class LizardManager : MonoBehaviour {
-    private int curID, curIDD, curStep;
+    private int curID, curEndID, curStep;
     private float dist;
     private bool isCatched, isFirst;
     private Vector3 startPos;
@@ -100,7 +100,7 @@ public class LizardManager : MonoBehaviour {
         hand.SetActive(false);
         curObjMngr = obj.GetComponent<ObjManager>();
         curID = curObjMngr.myID;
-        curIDD = int.Parse(obj.name);
+        curEndID = int.Parse(obj.name);
         curObj = obj;
         startPos = curObj.transform.position;
         if(curID == 0)
@@ -128,7 +128,7 @@ public class LizardManager : MonoBehaviour {
             curStep++;
             settingsMngr.DropSnd();
             curObj.SetActive(false);
-            objEnds[curIDD].SetActive(true);
+            objEnds[curEndID].SetActive(true);
             if (curStep >= objEnds.Length)
             {
                 closeDoor.SetActive(false);

@@ -45,9 +45,9 @@ public class MenuManager : MonoBehaviour {
    
     public void LoadLevel(string str)
     {
-        string[] temp = str.Split(new string[] { "_" }, System.StringSplitOptions.None);
-        curLevel = int.Parse(temp[1]);
-        curLevelName = temp[0];
+        string[] parts = str.Split(new string[] { "_" }, System.StringSplitOptions.None);
+        curLevel = int.Parse(parts[1]);
+        curLevelName = parts[0];
         PlayerPrefs.SetInt("CurLevel", curLevel);
         dummy.EnableDrag(true);
         IconMove();

@@ -76,7 +76,7 @@ public class SeelManager : MonoBehaviour
 	}
 	public void FoodEndDrag()
 	{
-        bool isF = false;
+        bool isFed = false;
         GameObject goal = null;
         
         for (int i = 0;i < mouths.Length ;i++)
@@ -87,7 +87,7 @@ public class SeelManager : MonoBehaviour
             if (dist < 1f && !isEatings[i] && !isEatFinished[i] && curEatIds[i] == curFoodID)
             {
                 goal = mouths[i];
-                isF = true;
+                isFed = true;
                 eatStep[i]++;
                 popups[i].SetActive(false);
                 progressBars[i].SetActive(true);
