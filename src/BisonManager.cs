@@ -135,7 +135,7 @@ public class BisonManager : MonoBehaviour
 	}
 	public void ToolBeginDrag () {
 		hand.SetActive (false);
-		curObj = toolMngr.btn;;
+		curObj = toolMngr.btn;
 		hitObj = toolMngr.myParts [0];
 		startPos = curObj.transform.position;
 	}

@@ -25,7 +25,7 @@ public class CoinDropManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		popup1.SetActive (true);
-		popup2.SetActive (false);;
+		popup2.SetActive (false);
 		coinDrop = GameObject.Find ("CoinDrop");
 		infoTxt.text = 25.ToString ();
 	}

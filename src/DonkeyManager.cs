@@ -209,7 +209,6 @@ public class DonkeyManager : MonoBehaviour
     }
 
     public void GrassEndDrag() {
-        bool reset = false;GameObject obj = null;
         dist = ExtensionMethods.getDistance(runObj, mouth);
         // isEating blocks a new feed until the bar animation finishes and calls EnableEating.
         if (dist < 1f &&!isEating) {

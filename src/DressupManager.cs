@@ -82,7 +82,7 @@ public class DressupManager : MonoBehaviour
             rewardChecks = new int[rewardIds.Length];
             for (int i = 0; i < rewardChecks.Length; i++)
             {
-                rewardChecks[i] = PlayerPrefs.GetInt((levelMode + i), 0);
+                rewardChecks[i] = PlayerPrefs.GetInt(levelMode + i, 0);
             }
         }
 
@@ -126,7 +126,7 @@ public class DressupManager : MonoBehaviour
                 rewardChecks[i] = 1;
                 // The key is levelMode plus the index into rewardIds, so reordering rewardIds
                 // moves saved unlocks onto other items.
-                PlayerPrefs.SetInt((levelMode + i), 1);
+                PlayerPrefs.SetInt(levelMode + i, 1);
                 break;
             }
         }
@@ -254,7 +254,7 @@ public class DressupManager : MonoBehaviour
         for (int i = 0; i < curItemCount; i++)
         {
             // Null sprite slots are skipped, and their buttons stay hidden from ShowPanel3Props.
-            if (panel3PropsSpr[(propsRefCount + i)] != null)
+            if (panel3PropsSpr[propsRefCount + i] != null)
             {
                 objMngr = panel3PropsImg[i].gameObject.GetComponent<ObjManager>();
                 if (levelMode == "Dress")
@@ -267,9 +267,7 @@ public class DressupManager : MonoBehaviour
                 // items must keep this numeric name.
                 objMngr.btn.name = (propsRefCount + i).ToString();
 
-                var l = objMngr.GetComponent<RectTransform>();
-
-                y += l.sizeDelta.y + propsGaps[curPartID];
+                y += objMngr.GetComponent<RectTransform>().sizeDelta.y + propsGaps[curPartID];
 
                 objMngr.btn.SetActive(true);
             }
@@ -504,16 +502,16 @@ public class DressupManager : MonoBehaviour
             // startPos.
             if (dist < hitValue)
             {
-                modelParts[(curPartID)].GetComponent<Image>().sprite = modelPropsSpr[n];
-                modelParts[(curPartID)].SetActive(true);
+                modelParts[curPartID].GetComponent<Image>().sprite = modelPropsSpr[n];
+                modelParts[curPartID].SetActive(true);
 
-                particles[0].transform.position = modelParts[(curPartID)].transform.position;
+                particles[0].transform.position = modelParts[curPartID].transform.position;
                 particles[0].gameObject.SetActive(false);
                 particles[0].gameObject.SetActive(true);
                 particles[0].Play();
 
                 // SetModelSprites reads these back on start to restore earlier choices.
-                CommonManager.dress[(curPartID)] = modelParts[(curPartID)].GetComponent<Image>().sprite;
+                CommonManager.dress[curPartID] = modelParts[curPartID].GetComponent<Image>().sprite;
                 settingsMngr.RevealSnd();
                 LevelDoneCheck();
             }

@@ -10,7 +10,6 @@ public class MenuManager : MonoBehaviour {
         if (PlayerPrefs.GetString("Level") == string.Empty)
         {
             PlayerPrefs.SetString("Level", "000000000000000000");
-            string str = PlayerPrefs.GetString("Level");
             print("bbbb " + PlayerPrefs.GetString("Level"));
         }
         if (PlayerPrefs.GetString("Level").Length <= 18)

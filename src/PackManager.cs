@@ -109,7 +109,7 @@ public class PackManager : MonoBehaviour
 			rewP.Emit(30);
 		
 			// Only index 0 passes this test, so later endObjs entries are not activated here.
-			if(objCount == 0 || objCount == 99 || objCount == 99 || objCount == 99 )
+			if(objCount == 0 || objCount == 99)
 			{
 				endObjs[objCount].SetActive(true);
 			}
