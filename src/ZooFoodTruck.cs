@@ -99,7 +99,7 @@ public class ZooFoodTruck : MonoBehaviour
         juicebutton.EnableDrag(false);
         hand.SetActive(false);
 
-        charSprOrder.GenerateRandArray(4);
+        charSprOrder.GenerateRandArray(charSprOrder.Length);
 
         for (int i = 0; i < Dishpopup.Length; i++)
         {
@@ -292,7 +292,7 @@ public class ZooFoodTruck : MonoBehaviour
             else
             {
                 finalCharcount = 0;
-                charSprOrder.GenerateRandArray(4);
+                charSprOrder.GenerateRandArray(charSprOrder.Length);
             }
         }
         else
