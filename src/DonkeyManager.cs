@@ -84,7 +84,7 @@ public class DonkeyManager : MonoBehaviour
         dist = ExtensionMethods.getDistance(curObj, hitObj);
         if (dist < 3f)
         {
-            // curStep doubles as an index into woodAsEnd, so woodAsEnd needs at least 44 entries
+            // curStep doubles as an index into woodAsEnd, so woodAsEnd needs at least 47 entries
             // for every step to have a target.
             woodAsEnd[curStep].SetActive(true);
             curObj.SetActive(false);
