@@ -610,7 +610,6 @@ public class ZooFoodTruck : MonoBehaviour
         Loader[0].SetActive(false);
         Bar[0].SetActive(false);
         Bar[0].SetScale(0, 1, 1);
-        cook[0].EnableDrag(true);
 
     }
     void ResetLoader1()
@@ -618,7 +617,6 @@ public class ZooFoodTruck : MonoBehaviour
         Loader[1].SetActive(false);
         Bar[1].SetActive(false);
         Bar[1].SetScale(0, 1, 1);
-        cook[1].EnableDrag(true);
     }
     void ResetCharLoader0()
     {
